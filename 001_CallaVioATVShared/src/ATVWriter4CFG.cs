@@ -1,0 +1,27 @@
+using System.IO;
+using System.Xml.Serialization;
+
+namespace CallaVio.ATV.Shared
+{
+	public class AtvWriter4CFG : AtvAbstractWriter
+	{
+		/// <summary>
+		/// Any failure is swallowed, so the caller cannot tell whether the file was written.
+		/// </summary>
+		public override void Write ( AtvIBlock _block, string _path )
+		{
+			try
+			{
+				AtvBlock4CFG block = _block as AtvBlock4CFG;
+				
+				XmlSerializer serializer = new XmlSerializer(typeof(AtvBlock4CFG));
+				Stream stream = new FileStream(_path, FileMode.Create, FileAccess.Write, FileShare.Read);
+				serializer.Serialize(stream, block);
+				stream.Close();
+			}
+			catch
+			{
+			}
+		}
+	}
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// This class declares no members and is internal to its assembly.
+/// </summary>
+internal class ATLibrary {
+}

@@ -1,0 +1,53 @@
+using UnityEngine;
+
+/// <summary>
+/// Orientation and sleep helpers; the sleep state is static, so one instance in the scene has to
+/// run Update for the delayed reset.
+/// </summary>
+public class ATVDeviceScreen : MonoBehaviour
+{
+    private float timer = 0f;
+    private static bool sleepCountdown = false;
+
+    void Update()
+    {
+        if (sleepCountdown)
+        {
+            this.timer += Time.deltaTime;
+            // The system sleep setting comes back only about 15 seconds after ToDefaultSleep.
+            if (this.timer > 15f)
+            {
+                Screen.sleepTimeout = SleepTimeout.SystemSetting;
+                sleepCountdown = false; 
+                this.timer = 0;
+            }
+        }
+    }
+
+    public static void ToLandscapes()
+    {
+        Screen.orientation = ScreenOrientation.LandscapeLeft;
+    }
+
+    public static void ToPortrait()
+    {
+        Screen.orientation = ScreenOrientation.Portrait;
+    }
+
+    public static bool IsPortrait()
+    {
+        return (Screen.orientation == ScreenOrientation.Portrait);
+    }
+
+    public static void ToNervSleep()
+    {
+        // Cancels a pending countdown, so a reset started earlier cannot undo this.
+        sleepCountdown = false;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
+    }
+
+    public static void ToDefaultSleep()
+    {
+        sleepCountdown = true;
+    }
+}

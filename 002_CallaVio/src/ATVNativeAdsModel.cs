@@ -1,0 +1,33 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class ATVNativeAdsModel : ATVAbstractModel {
+
+	private List<ATVNativeAds> items = new List<ATVNativeAds>();
+
+	public ATVNativeAdsModel(){}
+
+	public void Add(ATVNativeAds _item){
+
+		items.Add(_item);
+
+	}
+
+	public ATVNativeAds[] ListAll(){
+
+		return items.ToArray();
+
+	}
+
+	/// <summary>
+	/// Duplicate ids may be added; the earliest one is returned, ids must be non-null.
+	/// </summary>
+	public ATVNativeAds FindByID(string _id){
+		foreach(ATVNativeAds oo in items){
+			if(oo.id.Equals(_id)){
+				return oo;
+			}
+		}
+		return null;
+	}
+}

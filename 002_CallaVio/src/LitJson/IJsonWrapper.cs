@@ -1,0 +1,13 @@
+namespace LitJson
+{
+    /// <summary>
+    /// The non-generic forms take object and are internal; only the generic forms are public.
+    /// </summary>
+    internal delegate void ExporterFunc (object obj, JsonWriter writer);
+    public delegate void ExporterFunc<T> (T obj, JsonWriter writer);
+
+    internal delegate object ImporterFunc (object input);
+    public delegate TValue ImporterFunc<TJson, TValue> (TJson input);
+
+    public delegate IJsonWrapper WrapperFactory ();
+}
