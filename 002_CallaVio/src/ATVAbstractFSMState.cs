@@ -1,5 +1,4 @@
 using UnityEngine;
-using CallaVio.UniCAE.View.layout;
 using CallaVio.UniCAE.Logger;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using CallaVio.UniCAE.View.layout;
 using CallaVio.UniCAE.Util;
 using CallaVio.UniCAE.Logger;
 using UnityEngine;

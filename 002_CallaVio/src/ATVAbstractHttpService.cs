@@ -1,5 +1,4 @@
 using System.Collections;
-using CallaVio.UniCAE.View.layout;
 using CallaVio.UniCAE.Util;
 using CallaVio.UniCAE.Logger;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CallaVio.UniCAE.View.layout;
 
 /// <summary>
 /// Links a controller to a view; with no view assigned, Show and Hide do nothing.

@@ -1,4 +1,3 @@
-using CallaVio.UniCAE.View.layout;
 
 /// <summary>
 /// A model calls Refresh after its data changes to notify listeners; with no subscribers it does

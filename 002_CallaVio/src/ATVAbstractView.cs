@@ -1,4 +1,3 @@
-using CallaVio.UniCAE.View.layout;
 using UnityEngine;
 
 /// <summary>

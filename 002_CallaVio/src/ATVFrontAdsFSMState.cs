@@ -1,5 +1,4 @@
 using UnityEngine;
-using CallaVio.UniCAE.View.layout;
 
 /// <summary>
 /// State for the pre-roll ad; when the ad finishes it moves to the "show" state.

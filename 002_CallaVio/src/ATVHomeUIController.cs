@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using CallaVio.UniCAE.Logger;
-using CallaVio.UniCAE.HTTP;
 using CallaVio.UniCAE.Analytics;
 using CallaVio.UniCAE.Util;
 using CallaVio.UniCAE.Storage;

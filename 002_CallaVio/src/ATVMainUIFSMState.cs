@@ -1,5 +1,4 @@
 using UnityEngine;
-using CallaVio.UniCAE.View.layout;
 
 /// <summary>
 /// Home menu state; starting playback goes to the pre-roll ad state.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using CallaVio.UniCAE;
+using Logger = CallaVio.UniCAE.Logger;
 using CallaVio.UniCAE.Util;
 
 /// <summary>

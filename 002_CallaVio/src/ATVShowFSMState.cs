@@ -1,5 +1,4 @@
 using UnityEngine;
-using CallaVio.UniCAE.View.layout;
 
 /// <summary>
 /// Playback state; it can return to the main menu or enter itself again.

@@ -1,11 +1,7 @@
 using CallaVio.UniCAE.Archive;
-using CallaVio.UniCAE.Communication;
-using CallaVio.UniCAE.Connection;
 using CallaVio.UniCAE.Logger;
-using CallaVio.UniCAE.Task;
 using CallaVio.UniCAE.Util;
 
-using CallaVio.ATV.Protocol;
 using CallaVio.ATV.Shared;
 using CallaVio.ATV.Zone;
 using CallaVio.ATV.Zone.Avatar;

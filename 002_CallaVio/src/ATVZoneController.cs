@@ -4,14 +4,8 @@ using System.Collections;
 using UnityEngine;
 
 using CallaVio.ATV.Zone;
-using CallaVio.Unity.Input;
-using CallaVio.Unity.Asset;
-using CallaVio.Unity.Hardware;
-using CallaVio.UniCAE.Patch;
 using CallaVio.UniCAE.Logger;
-using CallaVio.UniCAE.Crypto;
 using CallaVio.UniCAE.Util;
-using CallaVio.UniCAE.HTTP;
 using CallaVio.UniCAE.Storage;
 using CallaVio.UniCAE.Analytics;
 using CallaVio.UniCAE.Social;
@@ -139,7 +133,7 @@ public class ATVZoneController
         if(promotionShow == null) return;
         ATVShowCacheStatusMgr.Status status = CAEMono<ATVShowCacheStatusMgr>.Obj.GetState(_id);
         // An OFFLINE show is read from the cache model and replayed by restarting this screen
-        // through OnGoSelf; a NEW show is only downloaded; any other status does nothing.
+        // through OnGoSelf; an ONLINE (not cached) show is only downloaded; any other status does nothing.
         if( status == ATVShowCacheStatusMgr.Status.OFFLINE ){ //play 
             var model = ATVModelManager.Instance.Find("show_cache") as ATVShowModel;
             ATVShow s = model.FindByID( promotionShow.id );
@@ -150,7 +144,7 @@ public class ATVZoneController
             CAEKVDB.Set<ATVShow>( "playshow_obj", s );   
             CAELog.LogTrace(this,"Play promotion : "+s.id);
             if(OnGoSelf != null) OnGoSelf();  
-        } else if(status == ATVShowCacheStatusMgr.Status.NEW){   //download
+        } else if(status == ATVShowCacheStatusMgr.Status.ONLINE){   //download
             InvokeDownloadShow(promotionShow);
         }
     }

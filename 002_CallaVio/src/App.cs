@@ -4,14 +4,17 @@ using CallaVio.UniCAE.Config;
 using CallaVio.UniCAE.Update;
 using CallaVio.UniCAE.Util;
 using CallaVio.UniCAE.Logger;
-using CallaVio.UniCAE.Service;
 using CallaVio.UniCAE.Storage;
-using CallaVio.UniCAE.Cache;
 
 public class App : MonoBehaviour
 {
     public CAEConstantObj caeConstantObj;
     public UILabel VersionLabel;
+
+    /// <summary>
+    /// The instance registered in Start, under the name its callers read.
+    /// </summary>
+    public static App Obj { get { return CAEMono<App>.Obj; } }
 
     private AutoAuthorize autoAuthorize;
     private ATVFSMSandbox fsmSandbox;

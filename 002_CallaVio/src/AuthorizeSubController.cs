@@ -1,6 +1,5 @@
 using CallaVio.UniCAE.Logger;
 using CallaVio.UniCAE.Social;
-using CallaVio.UniCAE.View.UGUI;
 using UnityEngine;
 
 public class AuthorizeSubController {

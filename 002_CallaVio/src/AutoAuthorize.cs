@@ -1,7 +1,5 @@
 using UnityEngine;
 using CallaVio.UniCAE.Logger;
-using CallaVio.UniCAE.Routine;
-using CallaVio.UniCAE.Service;
 using CallaVio.UniCAE.Storage;
 using CallaVio.UniCAE.Config;
 

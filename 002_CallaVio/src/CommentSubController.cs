@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CallaVio.UniCAE.Logger;
 using CallaVio.UniCAE.Social;
 using CallaVio.UniCAE.Util;
-using CallaVio.UniCAE.View.UGUI;
 using UnityEngine;
 
 public class CommentSubController {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using CallaVio.UniCAE.Logger;
 using CallaVio.UniCAE.Util;
-using CallaVio.UniCAE.Cache;
 
 /// <summary>
 /// Lists shows from an ATVShowModel as table cells, one reused cell per show id, and keeps each

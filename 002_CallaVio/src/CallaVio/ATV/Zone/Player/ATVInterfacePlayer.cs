@@ -1,6 +1,4 @@
 using UnityEngine;
-using CallaVio.UniCAE.View;
-using CallaVio.UniCAE.View.layout;
 using CallaVio.UniCAE.Util;
 using CallaVio.ATV.Shared;
 using CallaVio.ATV.Zone.Driver;

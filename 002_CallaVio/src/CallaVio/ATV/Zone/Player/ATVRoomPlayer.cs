@@ -2,8 +2,6 @@ using UnityEngine;
 using CallaVio.UniCAE.Util;
 using CallaVio.ATV.Shared;
 using CallaVio.ATV.Zone.Driver;
-using CallaVio.UniCAE.View;
-using CallaVio.UniCAE.View.layout;
 
 namespace CallaVio.ATV.Zone.Player
 {

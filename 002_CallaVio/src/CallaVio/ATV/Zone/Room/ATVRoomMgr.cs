@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 using CallaVio.UniCAE.Util;
 using CallaVio.ATV.Shared;
-using CallaVio.ATV.Protocol;
 
 namespace CallaVio.ATV.Zone.Room
 {

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the app's states; ATVAbstractFSMState holds their members.
+/// </summary>
+public interface ATVIFSMState
+{
+}
