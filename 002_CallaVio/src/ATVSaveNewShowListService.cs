@@ -12,6 +12,11 @@ public class ATVSaveNewShowListService : ATVAbstractFileService {
 	/// </summary>
 	public ATVShowModel Model { get; set; } 
 	
+	/// <summary>
+	/// The file in the "history" cache that the list is written to.
+	/// </summary>
+	protected virtual string FileName { get { return "NewShowList.fl"; } }
+	
 	public override void Request(MonoBehaviour _shell) {
 		this.Error = string.Empty;
 		if (null == this.Model) {
@@ -62,9 +67,8 @@ public class ATVSaveNewShowListService : ATVAbstractFileService {
 				}
 				byte[] data = Encoding.UTF8.GetBytes(filedata.ToString());
 				if (null != data) {
-					// Written to the "history" cache under a fixed name, replacing the previous
-					// copy.
-					CallaVio.UniCAE.Storage.CAECache.SaveFile("history", "NewShowList.fl", data);
+					// Written to the "history" cache under FileName, replacing the previous copy.
+					CallaVio.UniCAE.Storage.CAECache.SaveFile("history", this.FileName, data);
 				}
 			}
 		} catch ( System.Exception _e) {
