@@ -20,6 +20,7 @@ public class V3_GuiAppearance : MonoBehaviour
     public GameObject activityComments;
     public GameObject activitySettings;
     public GameObject activityFrontAds;
+    public WebImage frontAdsImage;
     public V3_ZoneActivity activityZone;
 
     public V3_RecommendPanel recommendPanel;
@@ -280,6 +281,7 @@ public class V3_GuiAppearance : MonoBehaviour
 
     public void UpdateFrontAds(ATVImageAdsModel _model)
     {
+        this.frontAdsImage.Request(_model.ListAll()[0].url);
     }
 
     public void ShowZoneActivity()

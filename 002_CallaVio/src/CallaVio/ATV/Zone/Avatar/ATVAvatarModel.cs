@@ -256,7 +256,7 @@ namespace CallaVio.ATV.Zone.Avatar {
                 anim.Poses[3] = GetFaceMesh(stretcherJoker);
                 anim.Poses[2] = GetFaceMesh(browR);
                 anim.Poses[6] = GetFaceMesh(lipRaise);
-                anim.Poses[0] = GetFaceMesh(browL);
+                anim.Poses[0] = GetFaceMesh(stretcherKiss);
                 anim.Poses[8] = GetFaceMesh(blink);
             }
 
