@@ -210,7 +210,16 @@ public class ATVZone : MonoBehaviour
 
 		// Unpacking runs in the frame after the coroutine starts, and parsing in the frame after
 		// that.
-		byte[] bitstream = CAEPackage.Unpackaging(Path.Combine(_path, _filename));
+		byte[] bitstream;
+		try
+		{
+			bitstream = CAEPackage.Unpackaging(Path.Combine(_path, _filename));
+		}
+		catch (Exception err)
+		{
+			BroadcastError(err.Message);
+			yield break;
+		}
 
 		yield return 0;
 
@@ -220,7 +229,16 @@ public class ATVZone : MonoBehaviour
 	public IEnumerator LoadASDP(byte[] _bitstream)
 	{
 		yield return 0;
-		byte[] bitstream = CAEPackage.Unpackaging(_bitstream);
+		byte[] bitstream;
+		try
+		{
+			bitstream = CAEPackage.Unpackaging(_bitstream);
+		}
+		catch (Exception err)
+		{
+			BroadcastError(err.Message);
+			yield break;
+		}
 
 		yield return 0;
 		ParseASDP(bitstream);

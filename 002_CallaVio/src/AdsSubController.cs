@@ -39,10 +39,12 @@ public class AdsSubController {
             ATVServiceManager.Instance.Destory("ATVRequestFrontAdsService");
             parent.UpdateAdsImage(model);
         };
-        // On failure the parent is not called, so the previous ad image stays on screen.
+        // On failure the parent gets no model: the previous ad image stays on screen and the
+        // show starts at once.
         service.OnFail = delegate(ATVAbstractHttpService _service) {
             CAELog.LogError(this, "Request Front Error : " + _service.Error);
             ATVServiceManager.Instance.Destory("ATVRequestFrontAdsService");
+            parent.UpdateAdsImage(null);
         };
         service.param.showID = _showid;
         service.Request(parent.shell);
