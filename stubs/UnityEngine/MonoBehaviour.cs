@@ -67,12 +67,20 @@ namespace UnityEngine
             return true;
         }
 
+        /// <summary>
+        /// As Unity does: a new script, its field initialisers run, with the public (serialized) fields copied.
+        /// </summary>
         internal override Component Copy()
         {
-            MonoBehaviour copy = (MonoBehaviour)base.Copy();
-            copy.awoken = false;
-            copy.started = false;
-            copy.routines = new List<Coroutine>();
+            MonoBehaviour copy = (MonoBehaviour)Activator.CreateInstance(GetType(), true);
+            for (Type t = GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                {
+                    f.SetValue(copy, f.GetValue(this));
+                }
+            }
+            copy.enabled = enabled;
             return copy;
         }
     }
