@@ -86,7 +86,7 @@ namespace CallaVio.ATV.Zone.Driver
                     currentIndex++;
                 }
             }
-            else
+            else if (state == State.NONE)
             {
                 state = State.FINISH;
 
