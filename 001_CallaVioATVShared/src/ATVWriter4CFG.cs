@@ -6,7 +6,7 @@ namespace CallaVio.ATV.Shared
 	public class AtvWriter4CFG : AtvAbstractWriter
 	{
 		/// <summary>
-		/// Any failure is swallowed, so the caller cannot tell whether the file was written.
+		/// A failure goes on to the caller; the file is closed either way.
 		/// </summary>
 		public override void Write ( AtvIBlock _block, string _path )
 		{
@@ -15,12 +15,14 @@ namespace CallaVio.ATV.Shared
 				AtvBlock4CFG block = _block as AtvBlock4CFG;
 				
 				XmlSerializer serializer = new XmlSerializer(typeof(AtvBlock4CFG));
-				Stream stream = new FileStream(_path, FileMode.Create, FileAccess.Write, FileShare.Read);
-				serializer.Serialize(stream, block);
-				stream.Close();
+				using (Stream stream = new FileStream(_path, FileMode.Create, FileAccess.Write, FileShare.Read))
+				{
+					serializer.Serialize(stream, block);
+				}
 			}
 			catch
 			{
+				throw;
 			}
 		}
 	}

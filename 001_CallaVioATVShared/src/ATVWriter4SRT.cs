@@ -7,7 +7,7 @@ namespace CallaVio.ATV.Shared
 	public class AtvWriter4SRT : AtvAbstractWriter
 	{
 		/// <summary>
-		/// Here _path is the file itself, not a directory. Errors are swallowed.
+		/// Here _path is the file itself, not a directory. Errors go on to the caller.
 		/// </summary>
 		public override void Write ( AtvIBlock _block, string _path )
 		{
@@ -31,6 +31,7 @@ namespace CallaVio.ATV.Shared
 			}
 			catch
 			{
+				throw;
 			}
 		}
 	}

@@ -9,7 +9,7 @@ namespace CallaVio.ATV.Shared
 
         /// <summary>
         /// FileMode.Create truncates an existing file, so a failed write can leave a short or empty
-        /// file behind. Errors are only printed and never rethrown.
+        /// file behind. Errors are printed and rethrown, so the caller knows the file is not whole.
         /// </summary>
         protected void WriteFile(byte[] _bitstream, string _path)
         {
@@ -24,6 +24,7 @@ namespace CallaVio.ATV.Shared
             }
             catch (Exception ex) {
                 Console.WriteLine("[ERROR] " + ToString() + " " + ex.Message);
+                throw;
             }
             finally {
                 // Flushes the writer before closing so its buffered bytes reach the file.

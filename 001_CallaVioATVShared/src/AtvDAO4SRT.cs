@@ -28,15 +28,14 @@ namespace CallaVio.ATV.Shared
         }
 
         /// <summary>
-        /// Sets the entries to null but keeps the array length, so later code that reads the array
-        /// sees null nodes.
+        /// Leaves an empty array, so a later Add, Sort or encode sees no cue from before.
         /// </summary>
         public void Clear()
         {
             if (block.items == null)
                 return;
 
-            Array.Clear(block.items, 0, block.items.Length);
+            block.items = new AtvSRTNode[0];
         }
 
         public void Add(AtvSRTNode _item)

@@ -6,8 +6,8 @@ namespace CallaVio.ATV.Shared
     public class AtvDecoder4CFG : AtvAbstractDecoder<AtvBlock4CFG>
     {
         /// <summary>
-        /// Reads the image timeline only, with no camera section. A block written by AtvEncoder4CFG
-        /// leaves the camera bytes unread, and Cameras stays empty.
+        /// Reads the image timeline; a block written by AtvEncoder4CFG goes on with its camera
+        /// section, which Decode_Ver9 reads. A block that ends after the images leaves Cameras empty.
         /// </summary>
         public override AtvBlock4CFG Decode(byte[] _bitstream)
         {
@@ -30,6 +30,10 @@ namespace CallaVio.ATV.Shared
                 block.Items[i].Time = AtvReadHelper.ReadFloat(_bitstream, ref index);
                 block.Items[i].Index = AtvReadHelper.ReadInt(_bitstream, ref index);
             }
+
+            // Bytes left after the images are the camera section, read with the full layout.
+            if (index < _bitstream.Length)
+                return Decode_Ver9(_bitstream);
 
             return block;
         }

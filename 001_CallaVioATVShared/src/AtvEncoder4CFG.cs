@@ -12,7 +12,7 @@ namespace CallaVio.ATV.Shared
 
         /// <summary>
         /// Layout: SceneID, PresenterID, Duration, image count and pairs, camera count and pairs.
-        /// Only Decode_Ver9 reads all of it. Null Items or Cameras throws and returns null.
+        /// AtvDecoder4CFG reads all of it. Null Items or Cameras throws and returns null.
         /// </summary>
         public override byte[] Encode(AtvBlock4CFG _block)
         {

@@ -49,10 +49,9 @@ namespace CallaVio.ATV.Shared
             byte[] bitstream = null;
 
             try {
-                // The count uses floor division but the loop rounds up. With 10 frames and
-                // SkipFrame 2, the count is 3 but 4 frames (0, 3, 6, 9) are written, so the
-                // decoder ignores the extra frame.
-                int frameCount = _block.Frames.Length / (SkipFrame + 1);
+                // The count rounds up as the loop does: with 10 frames and SkipFrame 2, 4 frames
+                // (0, 3, 6, 9) are written.
+                int frameCount = (_block.Frames.Length + SkipFrame) / (SkipFrame + 1);
                 binary.Write(frameCount);
 
                 for (int i = 0; i < _block.Frames.Length;) {

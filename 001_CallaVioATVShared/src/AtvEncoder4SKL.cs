@@ -44,9 +44,9 @@ namespace CallaVio.ATV.Shared
             byte[] bitstream = null;
 
             try {
-                // The floor count can be lower than the number of frames the loop writes. With 5
-                // frames and SkipFrame 1, it writes 2 but the loop emits frames 0, 2 and 4.
-                int frameCount = _block.Frames.Length / (SkipFrame + 1);
+                // The count rounds up as the loop does: with 5 frames and SkipFrame 1, frames 0, 2
+                // and 4 are written.
+                int frameCount = (_block.Frames.Length + SkipFrame) / (SkipFrame + 1);
                 binary.Write(frameCount);
 
                 for (int i = 0; i < _block.Frames.Length; ) {

@@ -94,9 +94,9 @@ public class LibraryTests : IDisposable
     }
 
     [Theory]
-    [InlineData(9, new[] { 1.5f })]
-    [InlineData(8, new float[0])]
-    public void OpenGivesBackWhatWasPacked(int _version, float[] _cameraTimes)
+    [InlineData(9)]
+    [InlineData(8)]
+    public void OpenGivesBackWhatWasPacked(int _version)
     {
         byte[] bytes = File.ReadAllBytes(Pack());
         BitConverter.GetBytes(_version).CopyTo(bytes, 0);
@@ -106,7 +106,8 @@ public class LibraryTests : IDisposable
         AtvBlock4CFG cfg = (AtvBlock4CFG)blocks[AtvFileFormat.CFG];
         Assert.Equal(new[] { _version, 8, 3, 7, 2, 1 }, new[] { splitter.header.Version, splitter.header.BlockCount, cfg.SceneID, cfg.PresenterID, cfg.Items[0].Index, cfg.Items[1].Index });
         Assert.Equal(new[] { 12.5f, 6f, 0.5f }, new[] { cfg.Duration, cfg.Items[0].Time, cfg.Items[1].Time });
-        Assert.Equal(_cameraTimes, cfg.Cameras.Select(c => c.Time));
+        // Version 9 is read with Decode_Ver9, any other with Decode: both give the camera track back.
+        Assert.Equal(new[] { 1.5f }, cfg.Cameras.Select(c => c.Time));
         Assert.All(cfg.Cameras, c => Assert.Equal(4, c.Index));
         AtvSRTNode cue = ((AtvBlock4SRT)blocks[AtvFileFormat.SRT]).items.Single();
         Assert.Equal("1 0.5 3 你好", string.Join(" ", cue.index, cue.start, cue.end, cue.content));
@@ -164,6 +165,13 @@ public class LibraryTests : IDisposable
         Assert.Equal(1, subtitles.block.items.Single().index);
         subtitles.Remove(0);
         Assert.Null(subtitles.block.items);
+        // Clear empties the cues, so the next Add, Sort and encode see only what comes after it.
+        subtitles.Add(new AtvSRTNode { index = 3, start = 1 });
+        subtitles.Clear();
+        subtitles.Add(new AtvSRTNode { index = 4, start = 2 });
+        subtitles.Sort();
+        Assert.Equal(4, subtitles.block.items.Single().index);
+        Assert.Equal(4, new AtvDecoder4SRT().Decode(new AtvEncoder4SRT().Encode(subtitles.block)).items.Single().index);
 
         AtvDAO4JPG pictures = new AtvDAO4JPG(new AtvBlock4JPG { items = new[] { new AtvJPGNode { Index = 1, Bitstream = new byte[1] }, new AtvJPGNode { Index = 2, Bitstream = new byte[2] } } });
         Assert.Equal(2, pictures.FindByIndex(2).Bitstream.Length);
