@@ -6,20 +6,20 @@ using UnityEngine;
 /// </summary>
 public class ATVDeviceScreen : MonoBehaviour
 {
-    private float timer = 0f;
+    private static float timer = 0f;
     private static bool sleepCountdown = false;
 
     void Update()
     {
         if (sleepCountdown)
         {
-            this.timer += Time.deltaTime;
+            timer += Time.deltaTime;
             // The system sleep setting comes back only about 15 seconds after ToDefaultSleep.
-            if (this.timer > 15f)
+            if (timer > 15f)
             {
                 Screen.sleepTimeout = SleepTimeout.SystemSetting;
                 sleepCountdown = false; 
-                this.timer = 0;
+                timer = 0;
             }
         }
     }
@@ -48,6 +48,8 @@ public class ATVDeviceScreen : MonoBehaviour
 
     public static void ToDefaultSleep()
     {
+        // Each countdown starts from 0, whatever an earlier one that ToNervSleep cancelled had run.
+        timer = 0f;
         sleepCountdown = true;
     }
 }

@@ -11,10 +11,9 @@ public class ATVLoadRecommendListService : ATVLoadNewListService
 
 
     /// <summary>
-    /// This hides Request rather than overriding it, so a call through the base type loads the new
-    /// list instead.
+    /// Overrides Request, so a call through the base type or ATVIService loads this list too.
     /// </summary>
-    public new void Request(MonoBehaviour _shell)
+    public override void Request(MonoBehaviour _shell)
     {
         try
         {

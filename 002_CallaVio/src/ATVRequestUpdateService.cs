@@ -39,12 +39,16 @@ public class ATVRequestUpdateService : ATVAbstractHttpService {
 		try { 
 			this.ParseJson(this.www.text);
 		} catch ( System.Exception _e) {
-			// A failure stops before ParseJson calls OnFinish, so callers hear back only through
-			// OnFail.
+			// A parse failure goes to OnFail only; OnFinish runs after a parse that succeeded, so
+			// an exception of its handler is not taken for a failure.
 			this.errorString = _e.Message;
 			if (null != OnFail) {
 				OnFail(this);
 			}
+			return;
+		}
+		if (null != OnFinish) {
+			OnFinish(this);
 		}
 	}
 	#endregion
@@ -63,11 +67,6 @@ public class ATVRequestUpdateService : ATVAbstractHttpService {
 			log.version = changelog.GetString("version");
 			log.context = changelog.GetString("context");
 			this.mUpdateModel.AddChangeLog(log);
-		}
-		// OnFinish is called from inside ParseJson, so the OnFail handler also catches any
-		// exception a finish handler throws.
-		if (null != OnFinish) {
-			OnFinish(this);
 		}
 	}
 }

@@ -26,6 +26,10 @@ public class ATVZoneController
     private ATVShow show;
     private ATVShowModel promotionModel;
     private AudioSource audioSource;
+    /// <summary>
+    /// The loading step under way, LoadShow or then the show data; leaving stops it.
+    /// </summary>
+    private IEnumerator loading;
     
     public override void Init()
     {
@@ -56,7 +60,8 @@ public class ATVZoneController
         mediator.ShowActivity();
         mediator.CloseHUD();
 
-        shell.StartCoroutine( LoadShow() );
+        loading = LoadShow();
+        shell.StartCoroutine( loading );
         
         CAEMono<ATVInput>.Obj.OnEscapeTap = ()=>{
             if( OnGoBackMainUI != null )
@@ -71,7 +76,8 @@ public class ATVZoneController
     public override void Deactivate()
     {   
         // The escape handler is cleared so a tap after leaving does not trigger OnGoBackMainUI
-        // again.
+        // again, and a show still loading stops loading into the cleaned zone.
+        shell.StopCoroutine( loading );
         zone.Clean();      
         CAEMono<ATVInput>.Obj.OnEscapeTap = null;
     }
@@ -342,7 +348,8 @@ public class ATVZoneController
         yield return 1;
         // The show data is read from the "show" cache folder by show id, as its own coroutine so
         // LoadShow ends here.
-        shell.StartCoroutine (zone.LoadASDP(CAECache.GetPath ("show"), show.id) );
+        loading = zone.LoadASDP(CAECache.GetPath ("show"), show.id);
+        shell.StartCoroutine ( loading );
     }
     
     void BackMainGuiWithError()

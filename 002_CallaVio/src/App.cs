@@ -64,7 +64,10 @@ public class App : MonoBehaviour
         }
     }
 
-    void Dispose()
+    /// <summary>
+    /// Unity calls it when the App object is destroyed, the application quitting included.
+    /// </summary>
+    void OnDestroy()
     {
         CAEAnalytics.Release();
     }

@@ -39,9 +39,9 @@ public class CommentSubController {
         if (!string.IsNullOrEmpty(_showID)) {
             currentShowID = _showID;
         }
-        // Needs an earlier successful load, since commentsModel is null until then. Older comments
-        // are fetched from the last one held.
-        RequestShowComments(currentShowID, commentsModel.Last.index);
+        // Older comments are fetched from the last one held; with none held yet (commentsModel is
+        // null until a page has loaded) it asks for the first page.
+        RequestShowComments(currentShowID, commentsModel != null && commentsModel.Last != null ? commentsModel.Last.index : 0);
     }
 
     private void RequestCommentShow(string _showID, string _content) {

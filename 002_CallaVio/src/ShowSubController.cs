@@ -81,7 +81,7 @@ public class ShowSubController
         // Paging continues from the index of the last show held. With no list loaded yet, or an
         // empty one, it falls back to the first page. newShowModel stays null until a file load or
         // a request has finished.
-        if(newShowModel.Last!=null){
+        if(newShowModel!=null && newShowModel.Last!=null){
             RequestNewShowList(newShowModel.Last.index);
         }else{
             RequestNewShowList(0);
@@ -95,7 +95,7 @@ public class ShowSubController
 
     public void RefreshEarlyHotShows()
     {
-        if(hotShowModel.Last!=null){
+        if(hotShowModel!=null && hotShowModel.Last!=null){
             RequestHotShowList(hotShowModel.Last.index);
         }else{
             RequestHotShowList(0);

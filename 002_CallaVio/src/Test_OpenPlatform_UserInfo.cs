@@ -23,9 +23,8 @@ public class Test_OpenPlatform_UserInfo : MonoBehaviour
     {
 
         Dictionary<string, object> paramsDict = new Dictionary<string, object>();
-        // Placeholder values are sent; the uid and accessToken fields are not used.
-        paramsDict.Add("uid", "YOUR_UID");
-        paramsDict.Add("access_token", "YOUR_ACCESS_TOKEN");
+        paramsDict.Add("uid", uid);
+        paramsDict.Add("access_token", accessToken);
 
         string url = "https://api.weibo.com/2/users/show.json";
 

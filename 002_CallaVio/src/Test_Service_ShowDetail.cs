@@ -25,11 +25,8 @@ public class Test_Service_ShowDetail : MonoBehaviour {
 		ATVServiceManager.Instance.Destory( "ATVRequestShowDetailService" );
 	}
 	
-	/// <summary>
-	/// Unlike OnSuccess, this path never calls Destory, so the named service stays registered with
-	/// the manager.
-	/// </summary>
 	void OnFail( ATVAbstractHttpService _service ) {
 		Debug.LogError( "[Error ShowDetail] : " + _service.Error );
+		ATVServiceManager.Instance.Destory( "ATVRequestShowDetailService" );
 	}
 }

@@ -28,7 +28,7 @@ public class Test_Service_ShowList : MonoBehaviour {
 	}
 	
 	void OnFail( ATVAbstractHttpService _service ) {
-		// Only OnSuccess calls Destory; a failure leaves the named service registered.
 		Debug.LogError( "[Error ShowList] : " + _service.Error );
+		ATVServiceManager.Instance.Destory( "ATVRequestShowListService" );
 	}
 }

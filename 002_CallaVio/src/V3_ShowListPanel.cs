@@ -107,9 +107,7 @@ public class V3_ShowListPanel : MonoBehaviour
         if (needToTop)
         {
             CAELog.LogTrace(this, "To Top");
-            // Scrolling by a small step is enough to move the draggable panel; the negative step
-            // is logged as the move to the top.
-            draggablePanel.Scroll(-0.01f);
+            draggablePanel.ResetPosition();
             needToTop = false;
         }
         if (needShake)
@@ -161,13 +159,13 @@ public class V3_ShowListPanel : MonoBehaviour
             ATVShow show = shows[i];
             bool isNew;
             V3_ShowCell cell = GenerateCell(show.id, out isNew);
+            // A six-digit zero-padded name, e.g. index 42 becomes "000042"; the table sorts its
+            // children by name, so this follows the show index, a reused cell's too.
+            cell.transform.name = string.Format("{0:000000}", show.index);
             // Picture, name, date, size and duration are set only when the cell is created; for a
             // reused cell they stay from its first fill, and only the counts below change.
             if (isNew)
             {
-                // A six-digit zero-padded name, e.g. index 42 becomes "000042"; the table sorts
-                // its children by name, so this follows the show index.
-                cell.transform.name = string.Format("{0:000000}", show.index);
                 cell.webImage.Request(show.pictURL);
                 cell.showName.text = show.name;
                 cell.uploadTime.text = ConvertDate(show.uploadtime);

@@ -24,8 +24,7 @@ public class V3_ZoneActivity : MonoBehaviour
     }
 
     /// <summary>
-    /// Fills the cells in list order; a model with more shows than cells makes the index run past
-    /// the array and throws.
+    /// Fills the cells in list order; shows past the last cell are not shown.
     /// </summary>
     public void UpdatePromotion(ATVShowModel _model)
     {
@@ -33,6 +32,10 @@ public class V3_ZoneActivity : MonoBehaviour
         int i = 0;
         foreach (ATVShow show in _model.ListAll())
         {
+            if (i >= this.promotionCell.Length)
+            {
+                break;
+            }
             V3_PromotionCell cell = this.promotionCell[i++];
             // A null slot in the array skips that show, so the show is not moved on to the next
             // cell.

@@ -61,6 +61,14 @@ public class UIDraggablePanel : MonoBehaviour
     }
 
     /// <summary>
+    /// Moves the content back to its top, where it was built.
+    /// </summary>
+    public void ResetPosition()
+    {
+        transform.localPosition = Vector3.zero;
+    }
+
+    /// <summary>
     /// Called by the host: a drag past the top (_down) or the bottom, then its release.
     /// </summary>
     public void Pull(bool _down)

@@ -37,6 +37,14 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// Stops the routine that StartCoroutine was given on this script; it runs no further step.
+        /// </summary>
+        public void StopCoroutine(IEnumerator _routine)
+        {
+            routines.ForEach(co => co.done |= co.routine == _routine);
+        }
+
+        /// <summary>
         /// Calls this script's method of that name, public or private, inherited included; an
         /// exception inside is logged. False when there is no such method.
         /// </summary>
@@ -111,7 +119,7 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         MonoBehaviour owner;
-        IEnumerator routine;
+        internal IEnumerator routine;
         object wait;
         float resumeAt;
         int frame;

@@ -150,7 +150,8 @@ public class CoreTests : IClassFixture<DataFolder>
         ATVLoadNewListService loadNew = new ATVLoadNewListService { OnFail = _s => results.Add("fail") };
         loadNew.Request(null);
         ATVLoadRecommendListService loadRcmd = new ATVLoadRecommendListService { OnFail = _s => results.Add("fail") };
-        loadRcmd.Request(null);
+        // Asked as a service manager would, through the interface.
+        ((ATVIService)loadRcmd).Request(null);
         ATVLoadShowCacheService loadCache = new ATVLoadShowCacheService { OnFail = _s => results.Add("fail") };
         loadCache.Request(null);
 
@@ -178,19 +179,40 @@ public class CoreTests : IClassFixture<DataFolder>
         CAEDownloaderMgr.CreatePool("core", 2);
         CAEDownloaderPool pool = CAEDownloaderMgr.FindPool("core");
         List<string> started = new List<string>();
+        List<float> progress = new List<float>();
         int running = 0, most = 0, finished = 0;
         foreach (string name in new[] { "a", "b", "c", "d" })
         {
             File.WriteAllText(Path.Combine(dir, name), name);
             CAEDownloader d = pool.AddTask("file://" + Path.Combine(dir, name), name == "d" ? CAEDownloader.Priority.HIGH : CAEDownloader.Priority.LOW);
             d.OnStart = _d => { started.Add(_d.text ?? name); most = Math.Max(most, ++running); };
-            d.OnFinish = _d => { running--; finished++; Assert.Equal(name, _d.text); };
+            d.OnFinish = _d => { running--; finished++; progress.Add(_d.progress); Assert.Equal(name, _d.text); };
         }
         Assert.True(Frames.Until(() => finished == 4));
 
         Assert.Equal(2, most);
         Assert.Equal(new[] { "a", "b", "d", "c" }, started);
         Assert.Empty(pool.List(CAEDownloader.Status.RUNNING));
+        // Progress is a share, 1 once done, as the list cells' sliders take it.
+        Assert.Equal(new[] { 1f, 1f, 1f, 1f }, progress);
+
+        // A download cancelled while its request runs ends there, without an error.
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            CAEDownloader cancelled = pool.AddTask("file://" + Path.Combine(dir, "a"), CAEDownloader.Priority.LOW);
+            Assert.True(Frames.Until(() => cancelled.state == CAEDownloader.Status.RUNNING));
+            cancelled.Cancel();
+            Frames.Until(() => false, 0.2);
+            Assert.Equal(CAEDownloader.Status.PAUSE, cancelled.state);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.DoesNotContain("Exception", output.ToString());
     }
 
     [Fact]

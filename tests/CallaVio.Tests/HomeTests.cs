@@ -64,6 +64,24 @@ public class HomeTests : IClassFixture<DataFolder>
         Assert.Equal("Concert night", Cells.Label(Scene.Cells(Home + "Recommend/Table")[1], "Name"));
         Assert.True(File.Exists(Path.Combine(data, "history", "old.fl")));
         Assert.Empty(Scene.Cells(Hot + "/Table"));
+
+        // Comments whose first page failed: More asks for the first page again.
+        Scene.Tap(New + "/Table/" + Scene.Cells(New + "/Table")[0].name + "/Comments", () => Count("[CommentSubController] ERROR") == 1);
+        Scene.Tap(Comments + "More", () => Count("[CommentSubController] ERROR") == 2);
+    }
+
+    [Fact]
+    public void APullUpWithNoListYetAsksForTheFirstPage()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateDirectory(Path.Combine(data, "empty")).FullName);
+        Scene.Start("file:///no-server/");
+        // Each request logs its address, and its failure names the file again.
+        Assert.True(Frames.Until(() => Count("HotShowListReqProcessor.php") == 2));
+        Find(New).Pull(false);
+        Assert.True(Frames.Until(() => Count("NewShowListReqProcessor.php") == 4));
+        Scene.Tap(Home + "Tabs/Hot");
+        Find(Hot).Pull(false);
+        Assert.True(Frames.Until(() => Count("HotShowListReqProcessor.php") == 4));
     }
 
     [Fact]
@@ -94,6 +112,20 @@ public class HomeTests : IClassFixture<DataFolder>
         Find(Ilk + "List").Pull(true);
         Assert.True(Frames.Until(() => Count("ProcessAppShowListReq.php") == requests + 4));
         Assert.Equal(4, Scene.Cells(Ilk + "List/Table").Count);
+
+        // A show listed again at another place takes that place in the table.
+        V3_ShowListPanel panel = Scene.Find(Ilk + "List").GetComponent<V3_ShowListPanel>();
+        ATVShowModel moved = new ATVShowModel();
+        ATVShow[] shows = panel.model.ListAll();
+        foreach (int i in new[] { 1, 0 })
+        {
+            moved.Add(new ATVShow { id = shows[i].id, index = 1 - i, name = shows[i].name });
+            moved.AddExternal(shows[i].id, panel.model.FindExternal(shows[i].id));
+        }
+        panel.model = moved;
+        panel.Refresh();
+        Assert.True(Frames.Until(() => Scene.Cells(Ilk + "List/Table").Count == 2));
+        Assert.Equal(new[] { shows[1].id, shows[0].id }, Scene.Cells(Ilk + "List/Table").Select(c => c.GetComponent<V3_UIData>().Get<string>("id", null)));
     }
 
     [Fact]

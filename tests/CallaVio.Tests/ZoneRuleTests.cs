@@ -4,6 +4,7 @@ using CallaVio.ATV.Shared;
 using CallaVio.ATV.Zone;
 using CallaVio.ATV.Zone.Avatar;
 using CallaVio.ATV.Zone.Driver;
+using CallaVio.ATV.Zone.Room;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -91,15 +92,20 @@ public class ZoneRuleTests : IClassFixture<DataFolder>
         driver.InjectConfig(new AtvBlock4CFG { Items = new[] { new AtvImageTrackNode { Time = 1f, Index = 2 }, new AtvImageTrackNode { Time = 2f, Index = 1 } } });
         driver.UseBlock(new AtvBlock4JPG { items = new[] { new AtvJPGNode { Index = 1, Bitstream = new byte[] { 1 } }, new AtvJPGNode { Index = 2, Bitstream = new byte[] { 2 } } } });
         List<object> seen = new List<object>();
+        List<Texture> made = new List<Texture>();
         foreach (float t in new[] { 0.5f, 1.01f, 1.5f, 2.01f })
         {
             driver.Update(t);
             seen.Add(material.mainTexture == blank ? (object)"blank" : ((Texture2D)material.mainTexture).GetRawTextureData()[0]);
+            if (material.mainTexture != blank && !made.Contains(material.mainTexture)) made.Add(material.mainTexture);
         }
 
         Assert.Equal(new object[] { "blank", (byte)2, (byte)2, (byte)1 }, seen);
+        Assert.True(made.All(t => t != null));
         driver.Reset();
         Assert.Same(blank, material.mainTexture);
+        // The pictures made for the screen are destroyed with the reset.
+        Assert.True(made.Count == 2 && made.All(t => t == null));
     }
 
     [Fact]
@@ -122,6 +128,36 @@ public class ZoneRuleTests : IClassFixture<DataFolder>
             Assert.InRange(angles[(int)moved], 29.9f, 30.1f);
         // The limiter holds the hands within 15 degrees.
         Assert.InRange(angles[(int)AtvSkeletonUnit.L_Hand], 14.9f, 15.1f);
+
+        // Two frames, bones listed last to first: each bone takes its own entry, the only pair is
+        // played, and a hand tilted -5 degrees is held at 0, not at 15.
+        foreach (Transform bone in bones)
+            bone.localRotation = Quaternion.identity;
+        driver = new ATVSkeletonDriver();
+        driver.Bind(bones);
+        BoneInfo[] entries = Enumerable.Range(0, 20).Reverse().Select(i => new BoneInfo { Index = i, W = 1f }).ToArray();
+        Quaternion head = turn, hand = Quaternion.Euler(0f, -5f, 0f);
+        entries[19 - (int)AtvSkeletonUnit.Head] = new BoneInfo { Index = (int)AtvSkeletonUnit.Head, X = head.x, Y = head.y, Z = head.z, W = head.w };
+        entries[19 - (int)AtvSkeletonUnit.L_Hand] = new BoneInfo { Index = (int)AtvSkeletonUnit.L_Hand, X = hand.x, Y = hand.y, Z = hand.z, W = hand.w };
+        driver.UseSKLBolck(new AtvBlock4SKL { Frames = new[] { new SKLFrameData { Timestamp = 0f, BonesInfo = entries }, new SKLFrameData { Timestamp = 1f, BonesInfo = entries } } });
+        driver.Update(1f);
+        Assert.InRange(Quaternion.Angle(Quaternion.identity, bones[(int)AtvSkeletonUnit.Head].localRotation), 29.9f, 30.1f);
+        Assert.True(Quaternion.Angle(Quaternion.identity, bones[(int)AtvSkeletonUnit.L_Hand].localRotation) < 0.1f);
+    }
+
+    [Fact]
+    public void ADestroyedRoomOrAvatarFreesItsTag()
+    {
+        SceneBuilder.RegisterArt();
+        ATVRoomMgr.Create("R1", "room");
+        ATVRoomMgr.Destory("room");
+        ATVAvatarMgr.Create("C1", "avatar");
+        ATVAvatarMgr.Destory("avatar");
+
+        Assert.NotNull(ATVRoomMgr.Create("R1", "room"));
+        Assert.NotNull(ATVAvatarMgr.Create("C1", "avatar"));
+        ATVRoomMgr.Clean();
+        ATVAvatarMgr.Clean();
     }
 
     [Fact]

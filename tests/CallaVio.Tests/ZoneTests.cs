@@ -175,6 +175,13 @@ public class ZoneTests : IClassFixture<DataFolder>
         Scene.Tap(Hud + "Promotions/Cell1", () => CAECache.HasFile("show", "show000002"));
         Assert.Equal(ATVShowCacheStatusMgr.Status.OFFLINE, CallaVio.UniCAE.Util.CAEMono<ATVShowCacheStatusMgr>.Obj.GetState("show000002"));
         Assert.True(Is(ATVPlayerController.Status.FINISH) && Scene.Shown(Hud + "Back"));
+
+        // A reply with more shows than cells fills the cells and leaves the rest out.
+        ATVShowModel more = new ATVShowModel();
+        foreach (string id in new[] { "show000005", "show000006", "show000007", "show000008" })
+            more.Add(new ATVShow { id = id, name = id, pictURL = server.BaseURL + "pict/show2.jpg" });
+        Scene.Find("GUI/UIRoot/LScreen/Zone").GetComponent<V3_ZoneActivity>().UpdatePromotion(more);
+        Assert.Equal(new[] { "show000005", "show000006", "show000007" }, new[] { 0, 1, 2 }.Select(i => Scene.Text(Hud + "Promotions/Cell" + i + "/Name")));
     }
 
     [Fact]
@@ -184,6 +191,14 @@ public class ZoneTests : IClassFixture<DataFolder>
         Scene.Tap(Cell("show000004"), () => Is(ATVPlayerController.Status.PLAYING));
         EngineHost.PressKey(KeyCode.Escape);
         Assert.True(Frames.Until(Home));
+        Assert.Equal(ATVPlayerController.Status.NONE, ATVPlayerController.state);
+
+        // Escape while the zone still loads: nothing more is loaded into it.
+        Scene.Tap(Cell("show000004"), () => Scene.Shown("GUI/UIRoot/LScreen/Zone"));
+        EngineHost.PressKey(KeyCode.Escape);
+        Assert.True(Frames.Until(Home));
+        Frames.Until(() => false, 0.5);
+        Assert.True(ATVRoomMgr.Find("camera") == null && ATVAvatarMgr.Find("C2") == null);
         Assert.Equal(ATVPlayerController.Status.NONE, ATVPlayerController.state);
 
         // A show of its own, so that the other tests of this class still find show000004 whole.

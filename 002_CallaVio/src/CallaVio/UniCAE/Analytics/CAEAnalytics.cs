@@ -10,10 +10,11 @@ namespace CallaVio.UniCAE.Analytics
     public static class CAEAnalytics
     {
         /// <summary>
-        /// Always the Android backend here, so every call reaches the Java side; a null backend
-        /// would make every method a silent no-op.
+        /// The Android backend on Android, so every call reaches the Java side; elsewhere (the
+        /// editor included) the backend that does nothing.
         /// </summary>
-        static private CAEIAnalytics implement = new UmengAnalyticsAndroid();
+        static private CAEIAnalytics implement = Application.platform == RuntimePlatform.Android
+            ? (CAEIAnalytics)new UmengAnalyticsAndroid() : new UmengAnalyticsNotImplemented();
 
         /// <summary>
         /// \~chinese

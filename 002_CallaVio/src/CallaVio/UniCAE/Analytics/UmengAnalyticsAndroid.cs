@@ -183,8 +183,11 @@ namespace CallaVio.UniCAE.Analytics
         /// <param name="dic">字典</param>
         public void LogEvent(string id, Dictionary<string, string> dic)
         {
-            // The map built by ToJavaHashMap is handed over and never disposed on this side.
-            Agent.CallStatic("onEvent", Context, id, ToJavaHashMap(dic));
+            // The map built by ToJavaHashMap is disposed on this side once the call has returned.
+            using (AndroidJavaObject map = ToJavaHashMap(dic))
+            {
+                Agent.CallStatic("onEvent", Context, id, map);
+            }
         }
 
         /// <summary>
@@ -227,7 +230,10 @@ namespace CallaVio.UniCAE.Analytics
         /// <param name="duration">持续时间</param>
         public void LogEventDuration(string id, Dictionary<string, string> dic, long duration)
         {
-            Agent.CallStatic("onEventDuration", Context, id, ToJavaHashMap(dic), duration);
+            using (AndroidJavaObject map = ToJavaHashMap(dic))
+            {
+                Agent.CallStatic("onEventDuration", Context, id, map, duration);
+            }
         }
 
         /// <summary>

@@ -35,10 +35,11 @@ namespace CallaVio.UniCAE.Audio
                 // length is truncated to whole samples.
                 float[] samples = new float[(int)(time.TotalSeconds * sampleRate * channels)];
                 
-                // Fills the array until the reader returns 0.
-                while (0 < reader.ReadSamples(samples, 0, samples.Length))
+                // Fills the array until the reader returns 0, each read after the last.
+                int read = 0, count;
+                while (0 < (count = reader.ReadSamples(samples, read, samples.Length - read)))
                 {
-                    ;
+                    read += count;
                 }
 
                 // The clip length is in frames per channel: 2.5 s × 44100 = 110250 frames.

@@ -33,7 +33,7 @@ namespace CallaVio.UniCAE.Web {
 		public float progress {
 			get {
 				if( www == null  ) return 0f;
-				return www.isDone ? 100f : www.progress;
+				return www.isDone ? 1f : www.progress;
 			}
 		}
 
@@ -116,6 +116,9 @@ namespace CallaVio.UniCAE.Web {
 
 			yield return www;
 
+			// Cancel dropped the request while it ran.
+			if( www == null ) yield break;
+
 			// Any non-null error counts as failure; on success the error property stays null.
 			if( www.error != null ) {
 				state = Status.FAILED;
@@ -137,6 +140,7 @@ namespace CallaVio.UniCAE.Web {
 			state = Status.PAUSE;
 
 			if( www != null ) {
+				www.Dispose();
 				www = null;
 			}
 

@@ -11,11 +11,12 @@ namespace CallaVio.ATV.Zone.Avatar
 		static Dictionary<String, GameObject> items = new Dictionary<string, GameObject>();
 
 		/// <summary>
-		/// Dictionary.Add throws on a tag already in use, and the new instance has already been
-		/// created by then.
+		/// A tag already in use throws before anything is created.
 		/// </summary>
 		public static GameObject Create(String _resource, String _tag)
 		{
+			if (items.ContainsKey(_tag))
+				throw new ArgumentException("Tag in use : " + _tag);
 			GameObject character = UnityEngine.Object.Instantiate(Resources.Load(_resource), Vector3.zero, Quaternion.identity) as GameObject;
 			items.Add(_tag, character);
 
@@ -23,8 +24,7 @@ namespace CallaVio.ATV.Zone.Avatar
 		}
 
 		/// <summary>
-		/// Destroys the object but leaves its tag registered, so Find still returns the destroyed
-		/// object and Create with that tag still throws.
+		/// Destroys the object and frees its tag for the next Create.
 		/// </summary>
 		public static void Destory(String _tag)
 		{
@@ -33,6 +33,7 @@ namespace CallaVio.ATV.Zone.Avatar
 			{
 				GameObject.Destroy(go);
 			}
+			items.Remove(_tag);
 		}
 
 		public static void Show(String _tag)

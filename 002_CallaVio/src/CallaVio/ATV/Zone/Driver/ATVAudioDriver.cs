@@ -83,17 +83,23 @@ namespace CallaVio.ATV.Zone.Driver
 			CAELog.LogTrace(this, "Load MP3");
 			
             WWW wwwPlayer = new WWW("file://" + mp3Path);
+
+            // The file is read in the background; its error and clip are known once it is done.
+            while (!wwwPlayer.isDone)
+            {
+            }
             
             // On a load error the AudioSource keeps whatever clip it already had.
             if (wwwPlayer.error != null)
             {
+                wwwPlayer.Dispose();
                 return;
             }
             
             CAELog.LogTrace(this, "Load Mp3 Finish");
 
-            // An exception while building the clip is swallowed, which also leaves the previous
-            // clip in place.
+            // An exception while building the clip is logged, and the previous clip stays in
+            // place.
             try
             {
                 AudioClip clip = wwwPlayer.GetAudioClip(false, false, AudioType.MPEG);
@@ -102,9 +108,11 @@ namespace CallaVio.ATV.Zone.Driver
 
                 audioSource.clip = clip;
             }
-            catch
+            catch (System.Exception _e)
             {
+                CAELog.LogException(this, _e);
             }
+            wwwPlayer.Dispose();
         }
 
         private void LoadOGG(byte[] bytes)

@@ -6,8 +6,8 @@ using CallaVio.ATV.Shared;
 namespace CallaVio.ATV.Zone.Driver
 {
     /// <summary>
-    /// Steps through face-tracking frames in array order and passes each one to FaceTracking. Frame
-    /// n+1 is applied once the timer reaches the timestamp of frame n.
+    /// Steps through face-tracking frames in array order and passes each one to FaceTracking. Each
+    /// frame is applied once the timer reaches its own timestamp.
     /// </summary>
     public class ATVFaceDriver
     {
@@ -44,7 +44,7 @@ namespace CallaVio.ATV.Zone.Driver
 
             // Only one frame is applied per call, so after a jump in the timer the frames catch up
             // one call at a time.
-            if (_timer >= frame.Timestamp)
+            if (_timer >= block.Frames[frameIndex].Timestamp)
             {
                 NextFrame();
             }

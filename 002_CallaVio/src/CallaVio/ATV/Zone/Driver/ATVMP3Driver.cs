@@ -74,10 +74,16 @@ namespace CallaVio.ATV.Zone.Driver
 			CAELog.LogTrace(this, "Load MP3");
 			
             WWW wwwPlayer = new WWW("file://" + mp3Path);
+
+            // The file is read in the background; its error and clip are known once it is done.
+            while (!wwwPlayer.isDone)
+            {
+            }
             
             // On a load error the previous clip stays assigned.
             if (wwwPlayer.error != null)
             {
+                wwwPlayer.Dispose();
                 return;
             }
             
@@ -89,6 +95,7 @@ namespace CallaVio.ATV.Zone.Driver
             clip.name = "voice";
 
             audioSource.clip = clip;
+            wwwPlayer.Dispose();
         }
 
         #endregion

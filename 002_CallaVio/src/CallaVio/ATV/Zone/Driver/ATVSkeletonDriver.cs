@@ -66,8 +66,8 @@ namespace CallaVio.ATV.Zone.Driver
             }
 
             // NextFrame always reads frameIndex + 1, so a block needs at least two frames. Updates
-            // stop once the last pair has been loaded.
-            if (frameIndex >= block.Frames.Length - 1) 
+            // stop once the last pair has been played.
+            if (frameIndex >= block.Frames.Length) 
             {
                 return;
             }
@@ -156,10 +156,17 @@ namespace CallaVio.ATV.Zone.Driver
             }
 		
             // The step to the next pair happens after this call's blend, so at most one frame is
-            // consumed per call.
+            // consumed per call. After the last pair there is none to load, and it counts as played.
             if (_timer >= nextFrame.Timestamp)
             {
-                NextFrame();
+                if (frameIndex < block.Frames.Length - 1)
+                {
+                    NextFrame();
+                }
+                else
+                {
+                    frameIndex++;
+                }
             }
 		}
         
@@ -180,10 +187,10 @@ namespace CallaVio.ATV.Zone.Driver
                 int index = frame.BonesInfo[i].Index;
 
                 // cache the rotation
-                float x = frame.BonesInfo[index].X;
-                float y = frame.BonesInfo[index].Y;
-                float z = frame.BonesInfo[index].Z;
-                float w = frame.BonesInfo[index].W;
+                float x = frame.BonesInfo[i].X;
+                float y = frame.BonesInfo[i].Y;
+                float z = frame.BonesInfo[i].Z;
+                float w = frame.BonesInfo[i].W;
 
                 Quaternion quaternion = new Quaternion(x, y, z, w);
 
@@ -317,8 +324,8 @@ namespace CallaVio.ATV.Zone.Driver
 			{
 				if ( i == (int)AtvSkeletonUnit.L_Hand || i == (int)AtvSkeletonUnit.R_Hand )
 				{
-					// The hands are clamped on each Euler axis to 0..15 degrees. eulerAngles run
-					// from 0 to 360, so a tilt of -5 reads as 355 and is clamped to 15.
+					// The hands are clamped on each Euler axis to 0..15 degrees; a tilt of -5 is
+					// clamped to 0.
 					JointRotationLimit(ref toRotations[i], new Vector3(0,0,0), new Vector3(15,15,15));
 				}
 
@@ -338,8 +345,11 @@ namespace CallaVio.ATV.Zone.Driver
 
         private void JointRotationLimit(ref Quaternion _rot, Vector3 _minAngle, Vector3 _maxAngle)
         {
-            // eulerAngles are in 0..360, so the limits passed in must use that range.
+            // eulerAngles are in 0..360; above 180 they are read as negative, so -5 is not 355.
             Vector3 angle = _rot.eulerAngles;
+            if (angle.x > 180f) angle.x -= 360f;
+            if (angle.y > 180f) angle.y -= 360f;
+            if (angle.z > 180f) angle.z -= 360f;
 
             float xAngle = Mathf.Clamp(angle.x, _minAngle.x, _maxAngle.x);
             

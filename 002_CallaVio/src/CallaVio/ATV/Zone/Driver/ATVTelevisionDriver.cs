@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 using CallaVio.ATV.Shared;
 
 namespace CallaVio.ATV.Zone.Driver
@@ -19,6 +20,12 @@ namespace CallaVio.ATV.Zone.Driver
         private Texture         texture;
 
         private int             frameIndex;
+
+        /// <summary>
+        /// The pictures made for the screen; the news picture may still show one that the screen
+        /// has replaced, so they are destroyed at Reset, not when replaced.
+        /// </summary>
+        private List<Texture2D> pictures = new List<Texture2D>();
 
         #region Life Cycle
 
@@ -53,6 +60,8 @@ namespace CallaVio.ATV.Zone.Driver
         public void Reset()
         {
             material.mainTexture = texture;
+            pictures.ForEach(UnityEngine.Object.Destroy);
+            pictures.Clear();
 
             frameIndex = 0;
         }
@@ -88,6 +97,7 @@ namespace CallaVio.ATV.Zone.Driver
                     Texture2D texture2D = new Texture2D(0, 0, TextureFormat.RGB24, false, false);
 
                     texture2D.LoadImage(img.Bitstream);
+                    pictures.Add(texture2D);
 
                     material.mainTexture = texture2D;
                 }

@@ -15,18 +15,19 @@ namespace CallaVio.ATV.Zone.Room
 
 		public static GameObject Create(string _resource, string _tag)
 		{
+			// A tag in use throws before anything is created, so a tag has to be destroyed before
+			// reuse.
+			if (items.ContainsKey(_tag))
+				throw new System.ArgumentException("Tag in use : " + _tag);
 			// The loaded resource must be a GameObject, or the cast yields null and null is stored
 			// under the tag.
 			var item = Object.Instantiate(Resources.Load(_resource), Vector3.zero, Quaternion.identity) as GameObject;
-			// Dictionary.Add throws on a duplicate tag, so a tag has to be destroyed and removed
-			// before reuse.
 			items.Add(_tag, item);
 			return item;
 		}
 		
 		/// <summary>
-		/// The tag stays in the map after the object is destroyed, so Create with the same tag
-		/// still throws.
+		/// Destroys the object and frees its tag for the next Create.
 		/// </summary>
 		public static void Destory(string _tag)
 		{
@@ -34,6 +35,7 @@ namespace CallaVio.ATV.Zone.Room
 			if(null != item) {
 				Object.Destroy(item);
 			}
+			items.Remove(_tag);
 		}
 
 		public static void Show(string _tag)
