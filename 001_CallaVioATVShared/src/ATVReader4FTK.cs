@@ -6,7 +6,6 @@ namespace CallaVio.ATV.Shared
 	{
 		public override AtvIBlock Read ( string[] _filepath )
 		{
-			string path = _filepath [0];
 			// Reads the last path in the array, which is the same file as the first only when one
 			// path is given.
 			return Parse ( File.ReadAllBytes ( _filepath [_filepath.Length - 1] ) );

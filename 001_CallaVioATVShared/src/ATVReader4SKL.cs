@@ -7,7 +7,6 @@ namespace CallaVio.ATV.Shared
 	{
 		public override AtvIBlock Read( string[] _filepath )
 		{
-			string path = _filepath [0];
 			// Reads the last path in the array. The frame size is shared with FTK because both
 			// parse the same frame records.
 			return Parse ( File.ReadAllBytes ( _filepath [_filepath.Length - 1] ) );

@@ -10,19 +10,12 @@ namespace CallaVio.ATV.Shared
 		/// </summary>
 		public override void Write ( AtvIBlock _block, string _path )
 		{
-			try
+			AtvBlock4CFG block = _block as AtvBlock4CFG;
+			
+			XmlSerializer serializer = new XmlSerializer(typeof(AtvBlock4CFG));
+			using (Stream stream = new FileStream(_path, FileMode.Create, FileAccess.Write, FileShare.Read))
 			{
-				AtvBlock4CFG block = _block as AtvBlock4CFG;
-				
-				XmlSerializer serializer = new XmlSerializer(typeof(AtvBlock4CFG));
-				using (Stream stream = new FileStream(_path, FileMode.Create, FileAccess.Write, FileShare.Read))
-				{
-					serializer.Serialize(stream, block);
-				}
-			}
-			catch
-			{
-				throw;
+				serializer.Serialize(stream, block);
 			}
 		}
 	}

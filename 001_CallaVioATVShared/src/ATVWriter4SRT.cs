@@ -11,27 +11,20 @@ namespace CallaVio.ATV.Shared
 		/// </summary>
 		public override void Write ( AtvIBlock _block, string _path )
 		{
-			try
-			{
-				AtvBlock4SRT block = _block as AtvBlock4SRT;
+			AtvBlock4SRT block = _block as AtvBlock4SRT;
 
-				XmlSerializer serializer = new XmlSerializer ( typeof ( AtvSRTNode[] ) );
+			XmlSerializer serializer = new XmlSerializer ( typeof ( AtvSRTNode[] ) );
 
-				using ( XmlTextWriter writer = new XmlTextWriter ( _path, System.Text.Encoding.UTF8 ) )
-				{
-					writer.Formatting = Formatting.Indented;
-					writer.WriteStartDocument ();
-					XmlSerializerNamespaces namespaces = new XmlSerializerNamespaces ();
-					// The empty prefix mapping stops the serializer from adding its default xsi
-					// and xsd namespace declarations.
-					namespaces.Add ( "", "" );
-					serializer.Serialize ( writer, block.items, namespaces );
-					writer.Close ();
-				}
-			}
-			catch
+			using ( XmlTextWriter writer = new XmlTextWriter ( _path, System.Text.Encoding.UTF8 ) )
 			{
-				throw;
+				writer.Formatting = Formatting.Indented;
+				writer.WriteStartDocument ();
+				XmlSerializerNamespaces namespaces = new XmlSerializerNamespaces ();
+				// The empty prefix mapping stops the serializer from adding its default xsi
+				// and xsd namespace declarations.
+				namespaces.Add ( "", "" );
+				serializer.Serialize ( writer, block.items, namespaces );
+				writer.Close ();
 			}
 		}
 	}

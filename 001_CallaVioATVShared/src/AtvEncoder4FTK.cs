@@ -56,11 +56,10 @@ namespace CallaVio.ATV.Shared
 
                 for (int i = 0; i < _block.Frames.Length;) {
                     FTKFrameData frame = _block.Frames[i];
-                    binary.Write((float)frame.Timestamp);
+                    binary.Write(frame.Timestamp);
 
                     foreach (float item in frame.ActionPoints) {
-                        float value = (float)item;
-                        binary.Write(value);
+                        binary.Write(item);
                     }
 
                     binary.Write(frame.RotationX);
