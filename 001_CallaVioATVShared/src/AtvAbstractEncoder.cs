@@ -18,7 +18,7 @@ namespace CallaVio.ATV.Shared
 
         public abstract AtvFileFormat Format { get; }
 
-        public abstract byte[] Encode(TAtvIBlock _filelist);
+        public abstract byte[] Encode(TAtvIBlock _block);
 
         public string Error { get { return errorString; } }
 

@@ -19,10 +19,10 @@ namespace CallaVio.ATV.Shared
             block.items = new AtvJPGNode[length];
             for (int i = 0; i < length; i++) {
                 block.items[i].Index = AtvReadHelper.ReadInt(_bitstream, ref index);
-                int num = AtvReadHelper.ReadInt(_bitstream, ref index);
+                int size = AtvReadHelper.ReadInt(_bitstream, ref index);
                 // Checks the byte count of this image against what is left before ReadBytes.
-                CheckCount(_bitstream, index, num, 1);
-                block.items[i].Bitstream = AtvReadHelper.ReadBytes(_bitstream, ref index, num);
+                CheckCount(_bitstream, index, size, 1);
+                block.items[i].Bitstream = AtvReadHelper.ReadBytes(_bitstream, ref index, size);
             }
 
             return block;

@@ -25,10 +25,10 @@ namespace CallaVio.ATV.Shared
 
                 int cnt = AtvReadHelper.ReadInt(_bitstream, ref index);
                 CheckCount(_bitstream, index, cnt, 1);
-                byte[] els = AtvReadHelper.ReadBytes(_bitstream, ref index, cnt);
+                byte[] bytes = AtvReadHelper.ReadBytes(_bitstream, ref index, cnt);
                 // An empty or null content is written as length 0 and reads back as an empty
                 // string.
-                block.items[i].content = System.Text.Encoding.UTF8.GetString(els);
+                block.items[i].content = System.Text.Encoding.UTF8.GetString(bytes);
             }
 
             return block;

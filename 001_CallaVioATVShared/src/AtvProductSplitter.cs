@@ -61,8 +61,8 @@ namespace CallaVio.ATV.Shared
 			{
 				AtvDecoder4CFG d = new AtvDecoder4CFG ();
 
-				// Version 9 files carry CFG in an older layout, so they need their own decoder
-				// path. All other formats decode the same way for every version.
+				// Version 9 files, as AtvProductBuilder writes them, carry CFG with its camera
+				// section, which Decode_Ver9 reads. All other formats decode the same way for every version.
 				if ( header.Version == 9 )
 				{
 					block = d.Decode_Ver9 ( _bitstream );
