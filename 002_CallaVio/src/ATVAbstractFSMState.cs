@@ -46,7 +46,7 @@ public abstract class ATVAbstractFSMState : ATVIFSMState
 			throw new System.ArgumentException("Event " + _event + " is not exists.");
 		}
 		
-		var state = this.eventpool[_event] as ATVAbstractFSMState;
+		var state = this.eventpool[_event];
 		
 		if(state == null) {
 			throw new System.ArgumentException("Event " + _event + " is null.");

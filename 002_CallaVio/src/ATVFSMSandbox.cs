@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using CallaVio.UniCAE.Logger;
 
@@ -21,7 +20,7 @@ public class ATVFSMSandbox
 			return null;
 		}
 		
-		var state = Activator.CreateInstance<T>();
+		var state = new T();
 		state.Init();
 		state.FsmSandbox = this;
 		

@@ -23,9 +23,9 @@ public class ATVImageAdsModel : ATVAbstractModel {
 	/// First match in insertion order wins; every stored item's id must be non-null.
 	/// </summary>
 	public ATVImageAds FindByID(string _id){
-		foreach(ATVImageAds oo in items){
-			if(oo.id.Equals(_id)){
-				return oo;
+		foreach(ATVImageAds item in items){
+			if(item.id.Equals(_id)){
+				return item;
 			}
 		}
 		return null;

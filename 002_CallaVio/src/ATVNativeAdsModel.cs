@@ -23,9 +23,9 @@ public class ATVNativeAdsModel : ATVAbstractModel {
 	/// Duplicate ids may be added; the earliest one is returned, ids must be non-null.
 	/// </summary>
 	public ATVNativeAds FindByID(string _id){
-		foreach(ATVNativeAds oo in items){
-			if(oo.id.Equals(_id)){
-				return oo;
+		foreach(ATVNativeAds item in items){
+			if(item.id.Equals(_id)){
+				return item;
 			}
 		}
 		return null;

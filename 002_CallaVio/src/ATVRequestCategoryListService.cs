@@ -92,9 +92,9 @@ public class ATVRequestCategoryListService : ATVAbstractHttpService
 
         JSONObject data = jsonResponse.GetObject("data");
         
-        JSONArray noteResponse = data.GetArray("category");
+        JSONArray categories = data.GetArray("category");
         
-        foreach (JSONValue value in noteResponse)
+        foreach (JSONValue value in categories)
         {
             JSONObject item = value.Obj;
             ATVCategory category = new ATVCategory();

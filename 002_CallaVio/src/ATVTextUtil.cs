@@ -20,11 +20,11 @@ public static class ATVTextUtil
 				String word = value.Substring(2);
 				
 				byte[] codes = new byte[2];
-				int code = Convert.ToInt32(word.Substring(0, 2), 16);
-				int code2 = Convert.ToInt32(word.Substring(2), 16);
+				int high = Convert.ToInt32(word.Substring(0, 2), 16);
+				int low = Convert.ToInt32(word.Substring(2), 16);
  
-				codes[0] = (byte)code2;
-				codes[1] = (byte)code;
+				codes[0] = (byte)low;
+				codes[1] = (byte)high;
 				
 				_text = _text.Replace(value, Encoding.Unicode.GetString(codes));
 			}
@@ -44,9 +44,9 @@ public static class ATVTextUtil
 			var green = _color.Substring(2, 2); 
 			var blue = _color.Substring(4, 2);
 			
-			var realred = (Int32)Convert.ToInt32(red, 16) / 255.0f;
-			var realgreen = (Int32)Convert.ToInt32(green, 16) / 255.0f;
-			var realblue = (Int32)Convert.ToInt32(blue, 16) / 255.0f;
+			var realred = Convert.ToInt32(red, 16) / 255.0f;
+			var realgreen = Convert.ToInt32(green, 16) / 255.0f;
+			var realblue = Convert.ToInt32(blue, 16) / 255.0f;
 			
 			return new Color(realred, realgreen, realblue);
 		} catch(System.Exception err){

@@ -48,7 +48,7 @@ public class ATVZoneController
         }; 
         // The audio source sits on the zone object and is attached to the zone once the character
         // is loaded.
-        audioSource = zone.GetComponent<AudioSource>() as AudioSource;
+        audioSource = zone.GetComponent<AudioSource>();
     }
 
     void OnChangeNewsPicture( Texture2D _tex ){

@@ -34,8 +34,8 @@ public class AdsSubController {
             return;
         }
         service.OnFinish = delegate(ATVAbstractHttpService _service) {
-            ATVRequestFrontAdsService service2 = _service as ATVRequestFrontAdsService;
-            ATVImageAdsModel model = service2.Model;
+            ATVRequestFrontAdsService frontAdsService = _service as ATVRequestFrontAdsService;
+            ATVImageAdsModel model = frontAdsService.Model;
             ATVServiceManager.Instance.Destory("ATVRequestFrontAdsService");
             parent.UpdateAdsImage(model);
         };

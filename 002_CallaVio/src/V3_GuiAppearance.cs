@@ -101,13 +101,13 @@ public class V3_GuiAppearance : MonoBehaviour
 
         try
         {
-            GameObject show =  this.transition.Pop();
-            show = this.transition.Peek();
+            this.transition.Pop();
+            GameObject show = this.transition.Peek();
             show.SetActive(true);
         }
-        catch (System.Exception i)
+        catch (System.Exception e)
         {
-            CAELog.LogException(this, i);
+            CAELog.LogException(this, e);
             this.ShowHomeActivity();
         }
     }

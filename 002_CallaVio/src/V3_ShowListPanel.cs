@@ -220,7 +220,7 @@ public class V3_ShowListPanel : MonoBehaviour
     {
         if (cells.ContainsKey(_identify))
         {
-            ((Component)cells[_identify]).gameObject.SetActive(true);
+            cells[_identify].gameObject.SetActive(true);
             isNew = false;
             return cells[_identify];
         }

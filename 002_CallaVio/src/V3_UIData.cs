@@ -45,9 +45,9 @@ public class V3_UIData : MonoBehaviour
                 return (T)(this.datas[_key]);
             }
         }
-        catch (System.Exception i)
+        catch (System.Exception e)
         {
-            CallaVio.UniCAE.Logger.CAELog.LogException(this, i);
+            CallaVio.UniCAE.Logger.CAELog.LogException(this, e);
         }
 
         return _default;

@@ -29,7 +29,6 @@ namespace CallaVio.UniCAE.Audio
                 int channels = reader.Channels;
                 int sampleRate = reader.SampleRate;
                 TimeSpan time = reader.TotalTime;
-                int pages = reader.StreamCount;
 
                 // Interleaved sample count: 2.5 s × 44100 Hz × 2 channels = 220500 floats. The
                 // length is truncated to whole samples.

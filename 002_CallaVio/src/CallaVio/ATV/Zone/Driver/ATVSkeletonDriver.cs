@@ -378,8 +378,7 @@ namespace CallaVio.ATV.Zone.Driver
                 return true;
             }
 
-            // This tests bones[1], whichever unit sits at that position, not bones[CHEST].
-            if (_index == (int)AtvSkeletonUnit.CHEST && bones[1].localRotation == Quaternion.identity)
+            if (_index == (int)AtvSkeletonUnit.CHEST && bones[(int)AtvSkeletonUnit.CHEST].localRotation == Quaternion.identity)
             {
                 return true;
             }
