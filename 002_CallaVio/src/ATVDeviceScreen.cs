@@ -26,17 +26,17 @@ public class ATVDeviceScreen : MonoBehaviour
 
     public static void ToLandscapes()
     {
-        Screen.orientation = ScreenOrientation.LandscapeLeft;
+        Screen.orientation = ATVConst.Landscapes;
     }
 
     public static void ToPortrait()
     {
-        Screen.orientation = ScreenOrientation.Portrait;
+        Screen.orientation = ATVConst.Portrait;
     }
 
     public static bool IsPortrait()
     {
-        return (Screen.orientation == ScreenOrientation.Portrait);
+        return (Screen.orientation == ATVConst.Portrait);
     }
 
     public static void ToNervSleep()

@@ -153,10 +153,10 @@ public class ATVHomeUIController : ATVAbstractController
     /// read; any other show is downloaded instead of played.
     /// </summary>
     public void PlayShow(string _showID){
-        var model = ATVModelManager.Instance.Find("show_cache") as ATVShowModel;
+        var model = ATVModelManager.Instance.Find(ATVConf.Model.ShowCache) as ATVShowModel;
         ATVShow show = model.FindByID( _showID );
         if(show != null){
-            CAEKVDB.Set<ATVShow>( "playshow_obj", show );  
+            CAEKVDB.Set<ATVShow>( ATVConst.PlayShow.obj, show );  
             if(OnPlayRecord != null)
                 OnPlayRecord();
         } else {

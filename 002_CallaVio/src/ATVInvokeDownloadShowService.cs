@@ -62,10 +62,10 @@ public class ATVInvokeDownloadShowService : ATVAbstractFileService
 		    //Cache
             byte[] bytes = _downloader.bytes;
             CAELog.LogTrace(this, "Download Finish [" + bytes.Length + "]: " + _downloader.url);
-            CAECache.SaveFile("show", param.show.id, bytes);
+            CAECache.SaveFile(ATVConf.CacheDomain.Show, param.show.id, bytes);
 
             //Update Show Cache List
-            ATVShowModel model = ATVModelManager.Instance.Find("show_cache") as ATVShowModel;
+            ATVShowModel model = ATVModelManager.Instance.Find(ATVConf.Model.ShowCache) as ATVShowModel;
             if(model != null)
             {
                 // The show is added to the cache list without a duplicate check, then the list
@@ -107,7 +107,7 @@ public class ATVInvokeDownloadShowService : ATVAbstractFileService
             CAELog.LogWarning(this, "Save Show Cache File Fail : " + _service.Error);
             ATVServiceManager.Instance.Destory("ATVSaveShowCacheService");
         };
-        ATVShowModel model = ATVModelManager.Instance.Find("show_cache") as ATVShowModel;
+        ATVShowModel model = ATVModelManager.Instance.Find(ATVConf.Model.ShowCache) as ATVShowModel;
         if(model == null)
             return;
         service.Model = model;

@@ -21,9 +21,9 @@ public class ATVLoadNewListService : ATVAbstractFileService
 	{
 		try
 		{
-			if(CAECache.HasFile("history", "NewShowList.fl"))
+			if(CAECache.HasFile(ATVConf.CacheDomain.History, ATVConst.NewShowListFile))
           	{
-               CAECache.LoadFile("history", "NewShowList.fl", OnLoadFinish);
+               CAECache.LoadFile(ATVConf.CacheDomain.History, ATVConst.NewShowListFile, OnLoadFinish);
                return;
            	}
 		}

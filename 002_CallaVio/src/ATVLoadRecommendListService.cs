@@ -17,9 +17,9 @@ public class ATVLoadRecommendListService : ATVLoadNewListService
     {
         try
         {
-            if (CAECache.HasFile("history", "RcmdShowList.fl"))
+            if (CAECache.HasFile(ATVConf.CacheDomain.History, ATVConst.RcmdShowListFile))
             {
-                CAECache.LoadFile("history", "RcmdShowList.fl", OnLoadFinish);
+                CAECache.LoadFile(ATVConf.CacheDomain.History, ATVConst.RcmdShowListFile, OnLoadFinish);
                 return;
             }
         }

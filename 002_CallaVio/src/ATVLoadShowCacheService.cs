@@ -26,9 +26,9 @@ public class ATVLoadShowCacheService : ATVAbstractFileService
 
         try
         {
-            if (CAECache.HasFile("history", "ShowCache.fl"))
+            if (CAECache.HasFile(ATVConf.CacheDomain.History, ATVConst.ShowCacheFile))
             {
-                CAECache.LoadFile("history", "ShowCache.fl", OnLoadFinish);
+                CAECache.LoadFile(ATVConf.CacheDomain.History, ATVConst.ShowCacheFile, OnLoadFinish);
                 return;
             }
         }

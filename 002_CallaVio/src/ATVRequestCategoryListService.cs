@@ -31,7 +31,7 @@ public class ATVRequestCategoryListService : ATVAbstractHttpService
 			throw new System.ArgumentException("_shell is null");
 		}
 		
-		this.uri = CAEConstant.Value.baseURL + "CategoryReqProcessor.php";
+		this.uri = CAEConstant.Value.baseURL + ATVConf.Service.Category;
         CAELog.LogDebug(this, "Request : " + uri);
 
         AddField("none", 0);

@@ -44,7 +44,7 @@ public class ATVRequestCommentShowService : ATVAbstractHttpService
 			throw new System.ArgumentException("shell is null");
 		}
 		
-		this.uri = CAEConstant.Value.baseURL + "CommentProcess.php";
+		this.uri = CAEConstant.Value.baseURL + ATVConf.Service.ShowComment;
         // Logs every field, including the comment content and user details.
         CAELog.LogDebug(this, string.Format("Request: {0}?show_id:{1}&user_id:{2}&user_nickname:{3}&user_pict:{4}&content:{5}", uri, param.showID, param.userID, param.nickname, param.pict, param.content ));
 

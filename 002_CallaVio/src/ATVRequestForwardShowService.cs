@@ -36,7 +36,7 @@ public class ATVRequestForwardShowService : ATVAbstractHttpService {
 			throw new System.ArgumentException("shell is null");
 		}
 		
-		this.uri = CAEConstant.Value.baseURL+"show/forward";
+		this.uri = CAEConstant.Value.baseURL+ATVConf.Service.ShowForward;
         CAELog.LogDebug(this, "Request : " + uri);
 
 		AddField("show_id", param.showID);		

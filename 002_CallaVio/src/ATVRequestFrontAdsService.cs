@@ -36,7 +36,7 @@ public class ATVRequestFrontAdsService : ATVAbstractHttpService
 			throw new System.ArgumentException("Shell is null");
 		}
 		
-		this.uri = CAEConstant.Value.baseURL + "AdsFrontPicReqProcessor.php";
+		this.uri = CAEConstant.Value.baseURL + ATVConf.Service.FrontAds;
         CAELog.LogDebug(this, "Request : " + uri);
 
         AddField("show_id", param.showID);

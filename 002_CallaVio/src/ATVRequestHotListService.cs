@@ -30,7 +30,7 @@ public class ATVRequestHotListService :	ATVAbstractHttpService {
 		}
 		
 		this.uri = CallaVio.UniCAE.Config.CAEConstant.Value.baseURL + 
-					"HotShowListReqProcessor.php" ;
+					ATVConf.Service.ListHot ;
 		CallaVio.UniCAE.Logger.CAELog.LogDebug(this, "Request : " + this.uri);
 		// index and offset are sent as given; this class neither checks nor changes them.
 		this.AddField("index"	, this.param.index);

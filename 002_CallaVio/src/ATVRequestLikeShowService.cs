@@ -27,7 +27,7 @@ public class ATVRequestLikeShowService : ATVAbstractHttpService {
 		}
 		
 		this.uri = CallaVio.UniCAE.Config.CAEConstant.Value.baseURL + 
-					"LikeReqProcessor.php" ;
+					ATVConf.Service.ShowLike ;
 		CallaVio.UniCAE.Logger.CAELog.LogDebug(this, "Request : " + this.uri);
 		this.AddField("show_id"	, this.param.showID);
 		this.AddField("user_id"	, this.param.userID);

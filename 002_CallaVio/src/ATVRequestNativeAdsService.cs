@@ -21,7 +21,7 @@ public class ATVRequestNativeAdsService : ATVAbstractHttpService {
 			throw new System.ArgumentException("Shell is null");
 		}
 		this.uri = CallaVio.UniCAE.Config.CAEConstant.Value.baseURL +
-					"AdsPostNativeReqProcess.php";
+					ATVConf.Service.NativeAds;
 		CallaVio.UniCAE.Logger.CAELog.LogDebug(this, "Request : " + this.uri);
 		this.AddField("show_id", this.param.showID);
 		_shell.StartCoroutine(this.RequestPOST());

@@ -31,7 +31,7 @@ public class ATVRequestNewListService :	ATVAbstractHttpService {
 		}
 		
 		this.uri = CallaVio.UniCAE.Config.CAEConstant.Value.baseURL + 
-					"NewShowListReqProcessor.php" ;
+					ATVConf.Service.ListNew ;
 		
 		CallaVio.UniCAE.Logger.CAELog.LogDebug(this, "Request : " + this.uri);
 		// index and offset are sent as given; this class neither checks nor changes them.

@@ -32,7 +32,7 @@ public class ATVRequestPromotionService :	ATVAbstractHttpService {
 		}
 		
 		this.uri = CallaVio.UniCAE.Config.CAEConstant.Value.baseURL + 
-					"ProcessRecommendAfterPlay.php" ;
+					ATVConf.Service.Promotion ;
 		CallaVio.UniCAE.Logger.CAELog.LogDebug(this, "Request : " + this.uri);
 		this.AddField("show_id", this.param.showID);
 		

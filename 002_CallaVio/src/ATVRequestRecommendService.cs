@@ -29,7 +29,7 @@ public class ATVRequestRecommendService :	ATVAbstractHttpService {
 		}
 		
 		this.uri = CallaVio.UniCAE.Config.CAEConstant.Value.baseURL + 
-					"RecommendListReqProcessor.php" ;
+					ATVConf.Service.ListRecommend ;
 		CallaVio.UniCAE.Logger.CAELog.LogDebug(this, "Request : " + this.uri);
 		// A single placeholder field is still added, so the request goes out with a body.
 		this.AddField("none", 0);

@@ -29,7 +29,7 @@ public class ATVRequestShowCommentsService :	ATVAbstractHttpService {
 		}
 		
 		this.uri = CallaVio.UniCAE.Config.CAEConstant.Value.baseURL + 
-					"ShowCommentReqProcessor.php" ;
+					ATVConf.Service.ShowComments ;
 		CallaVio.UniCAE.Logger.CAELog.LogDebug(this, "Request : " + this.uri);
 		this.AddField("show_id", param.showID);
 		this.AddField("index", param.index);

@@ -36,7 +36,7 @@ public class ATVRequestShowDetailService : ATVAbstractHttpService {
 		}
 		
 		this.uri = CallaVio.UniCAE.Config.CAEConstant.Value.baseURL + 
-					"show/detail" ;
+					ATVConf.Service.ShowDetail ;
 		CallaVio.UniCAE.Logger.CAELog.LogDebug(this, "Request : " + this.uri);
 		this.AddField("show_id", this.param.showID);
 		_shell.StartCoroutine(this.RequestPOST());

@@ -25,7 +25,7 @@ public class ATVRequestShowListService :	ATVAbstractHttpService {
 		}
 		
 		this.uri = CallaVio.UniCAE.Config.CAEConstant.Value.baseURL +
-					"ProcessAppShowListReq.php";
+					ATVConf.Service.ListShow;
 		
 		CallaVio.UniCAE.Logger.CAELog.LogDebug(this, "Request : " + this.uri);
 		this.AddField("category_id",param.categoryId);

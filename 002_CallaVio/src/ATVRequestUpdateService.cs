@@ -22,7 +22,7 @@ public class ATVRequestUpdateService : ATVAbstractHttpService {
 		}
 		// Fixed address sent with a GET, unlike the other services, which build a URL from baseURL
 		// and POST.
-		this.uri = "http://update.example/funjam";
+		this.uri = ATVConf.Service.Update;
 		CallaVio.UniCAE.Logger.CAELog.LogDebug(this, "Request : " + this.uri);
 		_shell.StartCoroutine(this.RequestGET());
 	}

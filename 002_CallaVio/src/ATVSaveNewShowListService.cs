@@ -15,7 +15,7 @@ public class ATVSaveNewShowListService : ATVAbstractFileService {
 	/// <summary>
 	/// The file in the "history" cache that the list is written to.
 	/// </summary>
-	protected virtual string FileName { get { return "NewShowList.fl"; } }
+	protected virtual string FileName { get { return ATVConst.NewShowListFile; } }
 	
 	public override void Request(MonoBehaviour _shell) {
 		this.Error = string.Empty;
@@ -68,7 +68,7 @@ public class ATVSaveNewShowListService : ATVAbstractFileService {
 				byte[] data = Encoding.UTF8.GetBytes(filedata.ToString());
 				if (null != data) {
 					// Written to the "history" cache under FileName, replacing the previous copy.
-					CallaVio.UniCAE.Storage.CAECache.SaveFile("history", this.FileName, data);
+					CallaVio.UniCAE.Storage.CAECache.SaveFile(ATVConf.CacheDomain.History, this.FileName, data);
 				}
 			}
 		} catch ( System.Exception _e) {

@@ -3,5 +3,5 @@
 /// </summary>
 public class ATVSaveRecommendListService : ATVSaveNewShowListService
 {
-    protected override string FileName { get { return "RcmdShowList.fl"; } }
+    protected override string FileName { get { return ATVConst.RcmdShowListFile; } }
 }

@@ -20,7 +20,7 @@ public class ATVSaveShowCacheService : ATVAbstractFileService
         try
         {
             byte[] data = Encoding.UTF8.GetBytes(JsonMapper.ToJson(Model.ListAll()));
-            CAECache.SaveFile("history", "ShowCache.fl", data);
+            CAECache.SaveFile(ATVConf.CacheDomain.History, ATVConst.ShowCacheFile, data);
         }
         catch (Exception _e)
         {

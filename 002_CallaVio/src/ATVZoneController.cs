@@ -141,13 +141,13 @@ public class ATVZoneController
         // An OFFLINE show is read from the cache model and replayed by restarting this screen
         // through OnGoSelf; an ONLINE (not cached) show is only downloaded; any other status does nothing.
         if( status == ATVShowCacheStatusMgr.Status.OFFLINE ){ //play 
-            var model = ATVModelManager.Instance.Find("show_cache") as ATVShowModel;
+            var model = ATVModelManager.Instance.Find(ATVConf.Model.ShowCache) as ATVShowModel;
             ATVShow s = model.FindByID( promotionShow.id );
             if(s == null){
                  CAELog.LogError( this, "offline show is exists in the cache model" );
                  return;
             }
-            CAEKVDB.Set<ATVShow>( "playshow_obj", s );   
+            CAEKVDB.Set<ATVShow>( ATVConst.PlayShow.obj, s );   
             CAELog.LogTrace(this,"Play promotion : "+s.id);
             if(OnGoSelf != null) OnGoSelf();  
         } else if(status == ATVShowCacheStatusMgr.Status.ONLINE){   //download
@@ -251,7 +251,7 @@ public class ATVZoneController
         service.OnFinish = _service =>
         {
             ATVRequestCommentShowService real_service = _service as ATVRequestCommentShowService;
-            CAELog.LogTrace(this, string.Format("Response[{0}]: {1}", "CommentProcess.php", real_service.Response));
+            CAELog.LogTrace(this, string.Format("Response[{0}]: {1}", ATVConf.Service.ShowComment, real_service.Response));
 
             ATVServiceManager.Instance.Destory("ATVRequestCommentShowService");
             mediator.CloseCommentsPage();
@@ -279,7 +279,7 @@ public class ATVZoneController
         service.OnFinish = _service =>
         {
             ATVRequestPromotionService real_service = _service as ATVRequestPromotionService;
-            CAELog.LogTrace(this, string.Format("Response[{0}]: {1}", "ProcessRecommendAfterPlay.php", real_service.Response));
+            CAELog.LogTrace(this, string.Format("Response[{0}]: {1}", ATVConf.Service.Promotion, real_service.Response));
             ATVServiceManager.Instance.Destory("ATVRequestPromotionService");
             
             promotionModel = real_service.Model;
@@ -317,7 +317,7 @@ public class ATVZoneController
     
     IEnumerator LoadShow()
     {        
-        show = CAEKVDB.Get<ATVShow>("playshow_obj");
+        show = CAEKVDB.Get<ATVShow>(ATVConst.PlayShow.obj);
         // With no stored show, the error handler logs it and returns to the home screen.
         if(show == null){
             OnError("invalid show");
@@ -348,7 +348,7 @@ public class ATVZoneController
         yield return 1;
         // The show data is read from the "show" cache folder by show id, as its own coroutine so
         // LoadShow ends here.
-        loading = zone.LoadASDP(CAECache.GetPath ("show"), show.id);
+        loading = zone.LoadASDP(CAECache.GetPath (ATVConf.CacheDomain.Show), show.id);
         shell.StartCoroutine ( loading );
     }
     

@@ -17,7 +17,7 @@ public class AdsSubController {
 
     public void RefreshAdsImage() {
         // A null result means no show is playing, so no ad request is sent.
-        ATVShow v = CAEKVDB.Get<ATVShow>("playshow_obj", null);
+        ATVShow v = CAEKVDB.Get<ATVShow>(ATVConst.PlayShow.obj, null);
         if (v == null) {
             CAELog.LogWarning(this, "Request Front Ads, but the showid is null");
             return;

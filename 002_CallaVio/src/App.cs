@@ -81,7 +81,7 @@ public class App : MonoBehaviour
         if (CAEKeyChain.HasKey("versioncode"))
         {
             int version = CAEKeyChain.GetInt("versioncode");
-            if (version >= 3)
+            if (version >= ATVConst.versioncode)
             {
                 return;
             }
@@ -89,10 +89,10 @@ public class App : MonoBehaviour
 
         CAELog.LogInfo(this, "Clear the cache domain");
 
-        CAEKeyChain.SetInt("versioncode", 3);
-        CAECache.ClearDomain("history");
-        CAECache.ClearDomain("show");
-        CAECache.ClearDomain("webimage");
+        CAEKeyChain.SetInt("versioncode", ATVConst.versioncode);
+        CAECache.ClearDomain(ATVConf.CacheDomain.History);
+        CAECache.ClearDomain(ATVConf.CacheDomain.Show);
+        CAECache.ClearDomain(ATVConf.CacheDomain.WebImage);
     }
 
     private void RunLogic()

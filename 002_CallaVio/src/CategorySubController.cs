@@ -29,7 +29,7 @@ public class CategorySubController {
             categoryModel = service.Model;
 
             CAELog.LogTrace(this,
-                string.Format("Response[{0}]: {1}", "CategoryReqProcessor.php", service.Response));
+                string.Format("Response[{0}]: {1}", ATVConf.Service.Category, service.Response));
 
             // The service is released before the mediator runs; the model is already held in
             // categoryModel.

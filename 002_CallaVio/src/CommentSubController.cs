@@ -55,7 +55,7 @@ public class CommentSubController {
             ATVRequestCommentShowService service = _service as ATVRequestCommentShowService;
 
             CAELog.LogTrace(this,
-                string.Format("Response[{0}]: {1}", "CommentProcess.php", service.Response));
+                string.Format("Response[{0}]: {1}", ATVConf.Service.ShowComment, service.Response));
             ATVServiceManager.Instance.Destory("ATVRequestCommentShowService");
             CAEMono<V3_GuiAppearance>.Obj.NotifyCommentSuccess();
             // Reloads from index 0 so the new comment appears in a fresh first page.
@@ -89,7 +89,7 @@ public class CommentSubController {
             }
 
             CAELog.LogTrace(this,
-                string.Format("Response[{0}]: {1}", "ShowCommentReqProcessor.php", service.Response));
+                string.Format("Response[{0}]: {1}", ATVConf.Service.ShowComments, service.Response));
 
             ATVServiceManager.Instance.Destory("ATVRequestShowCommentsService");
             // Records which start index this update came from.

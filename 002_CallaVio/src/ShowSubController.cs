@@ -41,7 +41,7 @@ public class ShowSubController
         // Registers an empty model under "show_cache". The cache load, save, clean and download
         // callbacks all look it up by that key, so Init must run before any of them.
         ATVShowModel m = new ATVShowModel();
-        ATVModelManager.Instance.Cache("show_cache",m);
+        ATVModelManager.Instance.Cache(ATVConf.Model.ShowCache,m);
     }
 
     public void Update()
@@ -141,8 +141,8 @@ public class ShowSubController
     {
         // The domain is cleared before the in-memory model and the offline states, and then the
         // emptied model is saved. That way the saved list matches the cleared storage.
-        CAECache.ClearDomain("show");
-        ATVShowModel m = ATVModelManager.Instance.Find("show_cache") as ATVShowModel;
+        CAECache.ClearDomain(ATVConf.CacheDomain.Show);
+        ATVShowModel m = ATVModelManager.Instance.Find(ATVConf.Model.ShowCache) as ATVShowModel;
 
         if(m!=null)
             m.Clean();
@@ -306,7 +306,7 @@ public class ShowSubController
             ATVLoadShowCacheService p = _service as ATVLoadShowCacheService;
             CAELog.LogTrace(this,"Show Cache Content : "+p.Content);
 
-            ATVShowModel m = ATVModelManager.Instance.Find("show_cache") as ATVShowModel;
+            ATVShowModel m = ATVModelManager.Instance.Find(ATVConf.Model.ShowCache) as ATVShowModel;
             // Appends to the existing cache model rather than replacing it. Loading twice without
             // CleanCache can therefore add the same entries again.
             m.Append(service.Model);
@@ -335,7 +335,7 @@ public class ShowSubController
     {
         // The model is captured before the save starts. The finish callback then refreshes the
         // screen with that same instance.
-        ATVShowModel cacheModel = ATVModelManager.Instance.Find("show_cache") as ATVShowModel;
+        ATVShowModel cacheModel = ATVModelManager.Instance.Find(ATVConf.Model.ShowCache) as ATVShowModel;
         ATVSaveShowCacheService s = ATVServiceManager.Instance.Create<ATVSaveShowCacheService>("ATVSaveShowCacheService");
         if(s==null){
             return;
@@ -376,7 +376,7 @@ public class ShowSubController
         {
             ATVServiceManager.Instance.Destory(serviceName);
             // refresh cachelist
-            ATVShowModel m = ATVModelManager.Instance.Find("show_cache") as ATVShowModel;
+            ATVShowModel m = ATVModelManager.Instance.Find(ATVConf.Model.ShowCache) as ATVShowModel;
             parent.mediator.RefreshCahce(m);
         };
 
@@ -409,7 +409,7 @@ public class ShowSubController
                 newShowModel.Append(p.Model);
             }
 
-            CAELog.LogTrace(this,string.Format("Response[{0}]: {1}","NewShowListReqProcessor.php",p.Response));
+            CAELog.LogTrace(this,string.Format("Response[{0}]: {1}",ATVConf.Service.ListNew,p.Response));
             ATVServiceManager.Instance.Destory("ATVRequestNewListService");
 
             // Records the index this page was asked from. For example, paging from index 40 leaves
@@ -451,7 +451,7 @@ public class ShowSubController
                 hotShowModel.Append(p.Model);
             }
 
-            CAELog.LogTrace(this,string.Format("Response[{0}]: {1}","HotShowListReqProcessor.php",p.Response));
+            CAELog.LogTrace(this,string.Format("Response[{0}]: {1}",ATVConf.Service.ListHot,p.Response));
             ATVServiceManager.Instance.Destory("ATVRequestHotListService");
 
             hotShowModel.requestIndex = _index;
@@ -484,7 +484,7 @@ public class ShowSubController
             // to file.
             recommendModel = p.Model;
 
-            CAELog.LogTrace(this,string.Format("Response[{0}]: {1}","RecommendListReqProcessor.php",p.Response));
+            CAELog.LogTrace(this,string.Format("Response[{0}]: {1}",ATVConf.Service.ListRecommend,p.Response));
             ATVServiceManager.Instance.Destory("ATVRequestRecommendService");
 
             parent.mediator.UpdateRecommendList(recommendModel);
@@ -516,7 +516,7 @@ public class ShowSubController
 
             ATVShowModel m = p.Model;
 
-            CAELog.LogTrace(this,string.Format("Response[{0}]: {1}","ProcessAppShowListReq.php",p.Response));
+            CAELog.LogTrace(this,string.Format("Response[{0}]: {1}",ATVConf.Service.ListShow,p.Response));
 
             // find
             if(categoryShowModel.ContainsKey(p.param.categoryId)){
