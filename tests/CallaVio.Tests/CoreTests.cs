@@ -69,7 +69,7 @@ public class CoreTests : IClassFixture<DataFolder>
     [Fact]
     public void ListReplyIsParsedSkippingABrokenShowAndAnErrorCodeGoesToOnFail()
     {
-        string settings = File.ReadAllText(Path.Combine(GameServer.Root, "002_CallaVio", "Resources", "constants.json"));
+        string settings = File.ReadAllText(Path.Combine(GameServer.Root, "CallaVio", "Resources", "constants.json"));
         CAEConstant.Read(new TextAsset(settings.Replace("http://127.0.0.1:8400/", new Uri(dir + "/").AbsoluteUri)));
         string reply = Path.Combine(dir, "NewShowListReqProcessor.php");
         File.WriteAllText(reply, "{\"result_code\":0,\"data\":{\"shows\":[" + ShowJson("s1", ",\"show_size\":900,\"show_duration\":3") + ","
