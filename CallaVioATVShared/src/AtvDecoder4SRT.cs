@@ -36,7 +36,7 @@ namespace CallaVio.ATV.Shared
 
         private static void CheckCount(byte[] _bitstream, int _index, int _count, long _size)
         {
-            if (_count < 0 || (long)_count * _size > (long)_bitstream.Length - _index)
+            if (_count < 0 || _count * _size > (long)_bitstream.Length - _index)
                 throw new InvalidDataException("Invalid element count: " + _count);
         }
     }
