@@ -102,8 +102,8 @@ public class App : MonoBehaviour
         fsmSandbox = new ATVFSMSandbox();
 
         ATVAbstractFSMState startState = fsmSandbox.Create<ATVMainUIFSMState>("mainui");
-        ATVAbstractFSMState showState = fsmSandbox.Create<ATVShowFSMState>("show");
-        ATVAbstractFSMState frontAdsState = fsmSandbox.Create<ATVFrontAdsFSMState>("frontads");
+        fsmSandbox.Create<ATVShowFSMState>("show");
+        fsmSandbox.Create<ATVFrontAdsFSMState>("frontads");
 
         this.fsmSandbox.SetStartState(startState);
     }
